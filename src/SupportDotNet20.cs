@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+using System.IO;
+
+namespace TaldaLor.CityInterfaceAgent
+{
+    internal class SupportDotNet20
+    {
+        /// <summary>
+        /// With an existing config, returns false and changes nothing. Otherwise writes the config,
+        /// starts a second process with the same arguments, and returns true.
+        /// </summary>
+        public static bool NeedRestartForSupportDotNet20()
+        {
+            //目前程序 runtime 设置为CLR v4.0，它并不支持 V2.0 应用程序(程序集)的绑定
+            var process = Process.GetCurrentProcess();
+            var configPath = process.MainModule.FileName + ".config";
+
+            if (File.Exists(configPath))
+                return false;
+
+            //写入额外的设置来支持 .NET 2.0
+            using (var stream = new FileStream(configPath, FileMode.Create, FileAccess.Write))
+            {
+                stream.Write(Properties.Resources.SupportDotNet20, 0, Properties.Resources.SupportDotNet20.Length);
+            }
+
+            var args = Environment.GetCommandLineArgs();
+            Process.Start(args[0], String.Join(" ", args, 1, args.Length - 1));//重启自身并附加命令行参数
+            return true;
+        }
+    }
+}
