@@ -213,9 +213,9 @@ namespace TaldaLor.CityInterfaceAgent
                         case 19: case 18: case 17: case 16: case 15: case 14: case 13: case 12: case 11: case 10: case 9: case 8:
                         case 7: case 6: case 5: case 4: case 3: case 2: case 1:
                             return string.Format("{0} 日", day);
-                        // -1 is shown as the last day, and any other value outside 1 to 31 shows
+                        // 32 is shown as the last day, and any other value outside 1 to 31 shows
                         // as empty.
-                        case -1:
+                        case 32:
                             return string.Format("最后一天", day);
                     }
                     return "";
