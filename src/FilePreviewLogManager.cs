@@ -21,7 +21,7 @@ namespace TaldaLor.CityInterfaceAgent
 		static FilePreviewLogManager()
 		{
 			_avalible = false;
-			string dataDir = Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+			string dataDir = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
 			string dbDir = Path.Combine(dataDir, "CityInterfaceAgent_Log");
 			try
 			{

@@ -57,7 +57,7 @@ namespace TaldaLor.CityInterfaceAgent
                 int w = 480;
                 if (!analyze(out lev, out w))
                     return;
-                string ldir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName), "test");
+                string ldir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "test");
                 if (!System.IO.Directory.Exists(ldir))
                     System.IO.Directory.CreateDirectory(ldir);
                 string lpath = ldir + @"\compress.jpg";

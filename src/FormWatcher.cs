@@ -258,7 +258,7 @@ namespace TaldaLor.CityInterfaceAgent
             if (_isServerRunning) return;
 
             if (!ServiceToolEx.IsServiceExist(Properties.Resources.ServiceName))
-                ServiceToolEx.InstallService(Process.GetCurrentProcess().MainModule.FileName,
+                ServiceToolEx.InstallService(System.Reflection.Assembly.GetExecutingAssembly().Location,
                     Properties.Resources.ServiceName,
                     Properties.Resources.ServiceDisplayName,
                     Properties.Resources.ServiceDepend,
@@ -321,7 +321,7 @@ namespace TaldaLor.CityInterfaceAgent
             Action stopCaller = new Action(() =>
             {
                 // In Program.Main, /stop also uninstalls the service.
-                Process process = Process.Start(Process.GetCurrentProcess().MainModule.FileName, "/stop");
+                Process process = Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location, "/stop");
                 process.WaitForExit();
             });
 
@@ -348,7 +348,7 @@ namespace TaldaLor.CityInterfaceAgent
             {
                 try
                 {
-                    Process.Start(Process.GetCurrentProcess().MainModule.FileName, "/restart");
+                    Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location, "/restart");
                 }
                 catch (Exception ex)
                 {
@@ -409,7 +409,7 @@ namespace TaldaLor.CityInterfaceAgent
                         {
                             Action stopCaller = new Action(() =>
                             {
-                                Process process = Process.Start(Process.GetCurrentProcess().MainModule.FileName, "/stop");
+                                Process process = Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location, "/stop");
                                 process.WaitForExit();
                             });
                             AsyncCallback complete = new AsyncCallback(ar =>

@@ -24,7 +24,7 @@ namespace TaldaLor.CityInterfaceAgent
         {
             // The folder sits beside the executable. Creation errors are ignored here and surface
             // when Start opens the database.
-            string applicationPath = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            string applicationPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string databasePath = Path.Combine(applicationPath, "CityInterfaceAgent_Log");
 
             try

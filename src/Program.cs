@@ -95,7 +95,7 @@ namespace TaldaLor.CityInterfaceAgent
                 ServiceToolEx.UninstallService(Properties.Resources.ServiceName);
             }
 
-            ServiceToolEx.InstallService(Process.GetCurrentProcess().MainModule.FileName,
+            ServiceToolEx.InstallService(System.Reflection.Assembly.GetExecutingAssembly().Location,
                 Properties.Resources.ServiceName,
                 Properties.Resources.ServiceDisplayName,
                 Properties.Resources.ServiceDepend,
@@ -124,7 +124,7 @@ namespace TaldaLor.CityInterfaceAgent
                 ServiceToolEx.StopService(Properties.Resources.ServiceName);
 
             if (!ServiceToolEx.IsServiceExist(Properties.Resources.ServiceName))
-                ServiceToolEx.InstallService(Process.GetCurrentProcess().MainModule.FileName,
+                ServiceToolEx.InstallService(System.Reflection.Assembly.GetExecutingAssembly().Location,
                     Properties.Resources.ServiceName,
                     Properties.Resources.ServiceDisplayName,
                     Properties.Resources.ServiceDepend,

@@ -64,7 +64,7 @@ namespace TaldaLor.CityInterfaceAgent
             this.ID = 0;
             this.Name = "(本机)";
             this.Bindings = "";
-            this.PhysicalPath = System.IO.Path.GetDirectoryName(System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName);
+            this.PhysicalPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             this.State = 2; //ServerState.Started
         }
     }

@@ -15,7 +15,7 @@ namespace TaldaLor.CityInterfaceAgent
         {
             //目前程序 runtime 设置为CLR v4.0，它并不支持 V2.0 应用程序(程序集)的绑定
             var process = Process.GetCurrentProcess();
-            var configPath = process.MainModule.FileName + ".config";
+            var configPath = System.Reflection.Assembly.GetExecutingAssembly().Location + ".config";
 
             if (File.Exists(configPath))
                 return false;

@@ -20,7 +20,7 @@ namespace TaldaLor.CityInterfaceAgent
         static TimerRequestLogManager()
         {
             _avalible = false;
-            string processDirectory = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            string processDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             string logRootDirectory = Path.Combine(processDirectory, "CityInterfaceAgent_Log");
             // A failure to create the folder is swallowed. The database open that follows then
             // fails, and that failure is what gets logged.

@@ -18,7 +18,7 @@ namespace TaldaLor.CityInterfaceAgent
         {
             // The log folder sits beside the running executable, not the working directory, so it
             // stays the same however the agent is launched.
-            logFolder = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+            logFolder = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
             logFolder = Path.Combine(logFolder, "CityInterfaceAgent_Log");
 
             EventLevelFlag = TraceType.Debug;
