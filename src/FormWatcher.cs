@@ -10,7 +10,7 @@ using TaldaLor.CityInterfaceAgent.Client;
 
 namespace TaldaLor.CityInterfaceAgent
 {
-    public partial class FormWatcher : Form, IWatcherCallback
+    public partial class FormWatcher : Form, Client.IWatcherCallback
     {
         private List<string> _log = new List<string>();
         private int _maxLogLength = 1024 * 1024;
@@ -277,6 +277,7 @@ namespace TaldaLor.CityInterfaceAgent
                 try
                 {
                     _agentHostClient = new AgentHostClient();
+                    _agentHostClient.TestAlive();
                 }
                 catch (Exception ex)
                 {

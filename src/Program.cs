@@ -19,11 +19,14 @@ namespace TaldaLor.CityInterfaceAgent
             if (SupportDotNet20.NeedRestartForSupportDotNet20()) return;
 
             string[] args = Environment.GetCommandLineArgs();
+            // Under Mono UserInteractive is always false, and mono-service passes its own path first.
+            bool monoService = args[0].EndsWith("mono-service.exe", StringComparison.OrdinalIgnoreCase);
+            bool interactive = Environment.UserInteractive || Type.GetType("Mono.Runtime") != null && !monoService;
             // With no arguments the process runs as the service when launched by the service
             // manager, and as the monitor otherwise.
-            if (args.Length < 2)
+            if (args.Length < 2 || monoService)
             {
-                if (Environment.UserInteractive)
+                if (interactive)
                 {
                     RunMonitor(false);
                 }
@@ -59,12 +62,12 @@ namespace TaldaLor.CityInterfaceAgent
                     }
                     else if (string.Compare("console", command, true) == 0 || string.Compare("c", command, true) == 0)
                     {
-                        if (Environment.UserInteractive)
+                        if (interactive)
                             RunConsole();
                     }
                     else if (string.Compare("immediately", command, true) == 0)
                     {
-                        if (Environment.UserInteractive)
+                        if (interactive)
                             RunMonitor(true);
                     }
                     else if (command.StartsWith("kill", StringComparison.OrdinalIgnoreCase))

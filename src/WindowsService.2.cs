@@ -32,7 +32,7 @@ namespace TaldaLor.CityInterfaceAgent
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.ServiceName = "Service1";
+            this.ServiceName = "CityInterfaceAgent";
         }
 
         #endregion
