@@ -106,6 +106,10 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 console.Join(10000);
                 Console.SetIn(oldIn);
                 Console.SetOut(oldOut);
+                // A stopped TraceManager drops its queue; give later tests in this process a fresh one.
+                typeof(TraceManager).GetField("traceQueue", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .SetValue(null, new System.Collections.Concurrent.BlockingCollection<TraceItem>());
+                TraceManager.ConsoleLevelFlag = TraceType.Off;
             }
         }
 
