@@ -41,6 +41,7 @@ namespace TaldaLor.CityInterfaceAgent
             VistaUI.SetDoubleBuffered(this.listViewPlan);
             VistaUI.SetVistaTheme(this.listViewPlan);
             this.host = host;
+            MyUtil.MSAgentHost = host;
         }
         void reloadMasters()
         {
