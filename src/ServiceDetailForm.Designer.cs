@@ -30,7 +30,7 @@ namespace TaldaLor.CityInterfaceAgent
             this.columnName,
             this.columnValue});
             this.listViewDetail.FullRowSelect = true;
-            this.listViewDetail.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
+            this.listViewDetail.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
             this.listViewDetail.Location = new System.Drawing.Point(12, 12);
             this.listViewDetail.Name = "listViewDetail";
             this.listViewDetail.Size = new System.Drawing.Size(420, 210);
