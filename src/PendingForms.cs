@@ -7,5 +7,4 @@ namespace TaldaLor.CityInterfaceAgent
     public class FormFilePreviewLog : Form { }
     public class FormTimerRequestConfig : Form { }
     public class FormTimerRequestLog : Form { }
-    public class MicroServiceForm : Form { public MicroServiceForm(string url) { } }
 }
