@@ -255,6 +255,7 @@ namespace TaldaLor.CityInterfaceAgent
 				return;
 			if (IsPathInPreview(e.FullPath))
 				return;
+			ImageCompressManager.Compress(e.FullPath);
 			if (FilePreviewQueue.AddNew(e.FullPath, GetPreviewPath(e.FullPath)))
 				TraceManager.Info("侦测到新文件: " + e.FullPath, "预览");
 		}

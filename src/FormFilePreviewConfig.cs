@@ -62,7 +62,7 @@ namespace TaldaLor.CityInterfaceAgent
         {
             // Versions are probed newest first, so the highest installed Word ProgID decides the
             // label.
-            Type wordType = Type.GetTypeFromProgID("Word.Application.16");
+            Type wordType = GetTypeFromProgID("Word.Application.16");
 
             if (wordType != null)
             {
@@ -70,7 +70,7 @@ namespace TaldaLor.CityInterfaceAgent
                 return;
             }
 
-            wordType = Type.GetTypeFromProgID("Word.Application.15");
+            wordType = GetTypeFromProgID("Word.Application.15");
 
             if (wordType != null)
             {
@@ -78,7 +78,7 @@ namespace TaldaLor.CityInterfaceAgent
                 return;
             }
 
-            wordType = Type.GetTypeFromProgID("Word.Application.14");
+            wordType = GetTypeFromProgID("Word.Application.14");
 
             if (wordType != null)
             {
@@ -86,7 +86,7 @@ namespace TaldaLor.CityInterfaceAgent
                 return;
             }
 
-            wordType = Type.GetTypeFromProgID("Word.Application.12");
+            wordType = GetTypeFromProgID("Word.Application.12");
 
             if (wordType != null)
             {
@@ -96,6 +96,13 @@ namespace TaldaLor.CityInterfaceAgent
 
             labelOfficeVersion.ForeColor = Color.Red;
             labelOfficeVersion.Text = "未安装 Office 或版本不匹配，建议安装Microsoft Office 2013";
+        }
+
+        // 非 Windows（Mono）下没有 COM 注册表，按“未找到该版本”处理
+        static Type GetTypeFromProgID(string progID)
+        {
+            try { return Type.GetTypeFromProgID(progID); }
+            catch (NotImplementedException) { return null; }
         }
 
         void LoadExcludeFolders()
@@ -136,7 +143,7 @@ namespace TaldaLor.CityInterfaceAgent
             var items = listBoxIncludeFolders.SelectedIndices.OfType<int>().ToArray();
             // Indices are removed from highest to lowest so the earlier indices stay valid. For
             // example, with 1 and 3 selected, removing 3 first leaves item 1 in place.
-            foreach (var index in items.Reverse())
+            foreach (var index in Enumerable.Reverse(items))
                 listBoxIncludeFolders.Items.RemoveAt(index);
         }
 

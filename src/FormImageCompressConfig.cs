@@ -60,12 +60,12 @@ namespace TaldaLor.CityInterfaceAgent
                 string ldir = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), "test");
                 if (!System.IO.Directory.Exists(ldir))
                     System.IO.Directory.CreateDirectory(ldir);
-                string lpath = ldir + @"\compress.jpg";
+                string lpath = System.IO.Path.Combine(ldir, "compress.jpg");
                 if (!System.IO.File.Exists(lpath))
                 {
                     CityInterfaceAgent.Properties.Resources.CompressTest.Save(lpath, System.Drawing.Imaging.ImageFormat.Jpeg);
                 }
-                string loutputPath = ldir + @"\t_" + lev + "_" + w + ".jpg";
+                string loutputPath = System.IO.Path.Combine(ldir, "t_" + lev + "_" + w + ".jpg");
                 Thumbnail.Make(lpath, loutputPath, w, 0, "W", lev);//设置压缩比例
                 MessageBox.Show("压缩完成，点击确定查看输出");
                 System.Diagnostics.Process.Start(ldir);
@@ -154,7 +154,11 @@ namespace TaldaLor.CityInterfaceAgent
 
                     var backupDisk = FilePreviewConfig.GetValue("ImageCompressBackupDisk");
                     if (!string.IsNullOrEmpty(backupDisk))
-                        cmbBackupDisk.Text = backupDisk;
+                    {
+                        // 跨机共享时存的是 MongoDB 地址
+                        if (backupStyle == "跨机共享") txtShare.Text = backupDisk;
+                        else cmbBackupDisk.Text = backupDisk;
+                    }
                 }
                 else
                     chkBackup.Checked = false;
