@@ -60,7 +60,7 @@ namespace TaldaLor.CityInterfaceAgent
         {
             string fullPath = Path.GetFullPath(filePath);
             string backupName = "~$" + Path.GetFileName(fullPath);
-            string relativeDir = Path.GetDirectoryName(fullPath).Substring(Path.GetPathRoot(fullPath).Length);
+            string relativeDir = Path.GetDirectoryName(fullPath).Substring(Path.GetPathRoot(fullPath).Length).TrimStart('\\', '/');
             string disk = FilePreviewConfig.GetValue("ImageCompressBackupDisk");
             string backupPath;
             switch (FilePreviewConfig.GetValue("ImageCompressBackupStyle"))
