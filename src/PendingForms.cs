@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 namespace TaldaLor.CityInterfaceAgent
 {
-    public class FormFilePreviewConfig : Form { }
     public class FormFilePreviewLog : Form { }
     public class FormTimerRequestConfig : Form { }
     public class FormTimerRequestLog : Form { }
