@@ -42,6 +42,7 @@ namespace TaldaLor.CityInterfaceAgent
             if (FilePreviewConfig.EnableWatcher || FilePreviewConfig.EnableImageCompress)
                 FilePreviewWatchManager.Start();
             TimerInvokeMamanger.Start();
+            TimerRequestManager.Start();
         }
 
         public static void Stop()
@@ -53,6 +54,7 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     FilePreviewWatchManager.Stop();
                     TimerInvokeMamanger.Stop(5000);
+                    TimerRequestManager.Stop(5000);
                     _functionStarted = false;
                 }
             }

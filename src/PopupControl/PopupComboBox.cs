@@ -136,6 +136,18 @@ namespace PopupControl
             }
         }
 
+        // Mono 的 ComboBox 不发送 OCM_COMMAND，而是调用 OnDropDown：收起自带的列表，弹出下拉控件。
+        // Windows 上 OCM_COMMAND 在上面被截下，不会走到这里。
+        protected override void OnDropDown(EventArgs e)
+        {
+            base.OnDropDown(e);
+            this.BeginInvoke(new MethodInvoker(() =>
+            {
+                base.DroppedDown = false;
+                ShowDropDown();
+            }));
+        }
+
         private void OnDropDownControlClosed(object sender, ToolStripDropDownClosedEventArgs e)
         {
             _hideTime = DateTime.UtcNow;
