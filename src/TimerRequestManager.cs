@@ -165,7 +165,9 @@ namespace TaldaLor.CityInterfaceAgent
             try
             {
                 log.RequestUrl = tri.GetRequestUrl();
-                if (tri.AllowLog) logId = TimerRequestLogManager.Append(log);
+                // 记录日志的选项说明“小于每分钟一次的请求不会记录”：秒级循环少于 60 秒的不写日志。
+                bool allowLog = tri.AllowLog && !(tri.Mode == TimerRequestMode.ByLoop && tri.LoopUnit == TimerRequestLoopUnit.Second && tri.Interval < 60);
+                if (allowLog) logId = TimerRequestLogManager.Append(log);
                 TraceManager.Info(string.Format("开始定时请求 {0}：{1} {2}", tri.FriendName, log.RequestMethod, log.RequestUrl), "定时");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(log.RequestUrl);

@@ -34,11 +34,6 @@ namespace PopupControl
             this.Items.Add(_host);
         }
 
-        public Control Content
-        {
-            get { return _content; }
-        }
-
         /// <summary>
         /// 在 control 的下方显示，宽度不小于 control。
         /// </summary>

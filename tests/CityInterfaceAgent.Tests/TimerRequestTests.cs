@@ -219,13 +219,19 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 Assert.Equal("200 OK", TimerRequestManager.Send(slow, DateTime.Now).RequestStatus);
                 first.Join();
 
-                // POST sends the previous answer back.
-                var post = Request(server.Url("state"), "state");
-                post.AllowLog = false;
+                // POST sends the previous answer back; a loop of under a minute is not logged.
+                var post = Request(server.Url("state"), "state-" + Guid.NewGuid().ToString("N"));
                 post.UsePostState = true;
                 var answer = TimerRequestManager.Send(post, DateTime.Now).ResultText;
                 TimerRequestManager.Send(post, DateTime.Now);
                 Assert.Equal(new[] { "POST /state []", "POST /state [" + answer + "]" }, server.Hits.Where(h => h.StartsWith("POST")).Select(h => h.Substring(0, h.IndexOf(']') + 1)));
+                using (var db = TimerRequestLogManager.OpenDbConnection())
+                using (var cmd = db.CreateCommand())
+                {
+                    cmd.CommandText = "SELECT COUNT(*) FROM MAIN WHERE 请求名称 = @name";
+                    cmd.Parameters.AddWithValue("@name", post.FriendName);
+                    Assert.Equal(0L, (long)cmd.ExecuteScalar());
+                }
 
                 // A request that outlasts its timeout ends as 超时.
                 var timeout = Request(server.Url("slow"), "timeout");
