@@ -4,6 +4,4 @@ using System.Windows.Forms;
 namespace TaldaLor.CityInterfaceAgent
 {
     public class FormFilePreviewLog : Form { }
-    public class FormTimerRequestConfig : Form { }
-    public class FormTimerRequestLog : Form { }
 }
