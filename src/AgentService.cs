@@ -41,6 +41,7 @@ namespace TaldaLor.CityInterfaceAgent
             }
             if (FilePreviewConfig.EnableWatcher || FilePreviewConfig.EnableImageCompress)
                 FilePreviewWatchManager.Start();
+            FilePreviewConverter.Start();
             TimerInvokeMamanger.Start();
         }
 
@@ -52,6 +53,7 @@ namespace TaldaLor.CityInterfaceAgent
                 if (_functionStarted)
                 {
                     FilePreviewWatchManager.Stop();
+                    FilePreviewConverter.Stop();
                     TimerInvokeMamanger.Stop(5000);
                     _functionStarted = false;
                 }

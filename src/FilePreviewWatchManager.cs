@@ -43,7 +43,11 @@ namespace TaldaLor.CityInterfaceAgent
 		}
 		public static void Stop()
 		{
-
+			if (_timerUpdate != null)
+				_timerUpdate.Dispose();
+			foreach (FilePreviewWatcher fpw in _watchers)
+				fpw.Dispose();
+			_watchers.Clear();
 		}
 		private static Timer _timerUpdate;
 		private static void OnUpdate(object state)

@@ -88,7 +88,7 @@ namespace TaldaLor.CityInterfaceAgent
 					{
 						// Excel's ".files" companion folders have no matching source file and are
 						// skipped so they aren't deleted.
-						if (previewFile.ToLower().Contains(@".files\"))
+						if (previewFile.ToLower().Replace('/', '\\').Contains(@".files\"))
 						{
 							continue;
 						}
@@ -160,7 +160,7 @@ namespace TaldaLor.CityInterfaceAgent
 		{
 			if (_v3Mode)
 				return GetPreviewPathV3(fullPath);
-			string relativePath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\' });
+			string relativePath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\', '/' });
 			string previewRoot = Path.Combine(fullPath.Replace(relativePath, ""), @"Preview");
 			string previewPath = Path.Combine(previewRoot, relativePath);
 			switch (FilePreviewSupport.GetPreviewType(fullPath))
@@ -194,8 +194,8 @@ namespace TaldaLor.CityInterfaceAgent
 		/// </summary>
 		private string GetPreviewPathV3(string fullPath)
 		{
-			string relativeFullPath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\' });
-			int index = relativeFullPath.IndexOf('\\');
+			string relativeFullPath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\', '/' });
+			int index = relativeFullPath.IndexOfAny(new char[] { '\\', '/' });
 			if (index < 1)
 				return null;
 			string subFolder = relativeFullPath.Substring(0, index);
@@ -234,17 +234,17 @@ namespace TaldaLor.CityInterfaceAgent
 		{
 			if (_v3Mode)
 				return IsPathInPreviewV3(fullPath);
-			string relativePath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\' });
-			return relativePath.ToLower().StartsWith("preview\\");
+			string relativePath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\', '/' });
+			return relativePath.ToLower().Replace('/', '\\').StartsWith("preview\\");
 		}
 		private bool IsPathInPreviewV3(string fullPath)
 		{
-			string relativeFullPath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\' });
-			int index = relativeFullPath.IndexOf('\\');
+			string relativeFullPath = fullPath.Replace(_watchPath, "").TrimStart(new char[] { '\\', '/' });
+			int index = relativeFullPath.IndexOfAny(new char[] { '\\', '/' });
 			if (index < 1)
 				return false;
 			string relativePath = relativeFullPath.Substring(index + 1);
-			return relativePath.ToLower().StartsWith("preview\\");
+			return relativePath.ToLower().Replace('/', '\\').StartsWith("preview\\");
 		}
 		#endregion
 

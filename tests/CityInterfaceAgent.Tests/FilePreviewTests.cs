@@ -1,0 +1,147 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Microsoft.Win32;
+using Xunit;
+
+namespace TaldaLor.CityInterfaceAgent.Tests
+{
+    public class FilePreviewTests : IDisposable
+    {
+        private readonly string _dir = Path.Combine(Path.GetTempPath(), "cia-preview-" + Guid.NewGuid().ToString("N"));
+
+        public FilePreviewTests() { Directory.CreateDirectory(_dir); }
+
+        public void Dispose()
+        {
+            FilePreviewConverter.Stop();
+            Directory.Delete(_dir, true);
+        }
+
+        private static void WriteSample(string path)
+        {
+            switch (Path.GetExtension(path))
+            {
+                case ".png":
+                    using (var bitmap = new Bitmap(40, 20)) bitmap.Save(path);
+                    break;
+                case ".pdf":
+                    File.WriteAllText(path, "%PDF-1.4\n1 0 obj << /Type /Page /MediaBox [0 0 612 792] >> endobj\n%%EOF\n");
+                    break;
+                case ".wav":
+                    using (var w = new BinaryWriter(File.Create(path)))
+                    {
+                        int samples = 8000;
+                        w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + samples * 2); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                        w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+                        w.Write(Encoding.ASCII.GetBytes("data")); w.Write(samples * 2);
+                        for (int i = 0; i < samples; i++) w.Write((short)(8000 * Math.Sin(i * 0.3)));
+                    }
+                    break;
+                default:
+                    File.WriteAllText(path, "PK sample document");
+                    break;
+            }
+        }
+
+        private static (string Status, double Cost, string Type, string Exception) LogOf(string source)
+        {
+            using (var connection = FilePreviewLogManager.OpenDbConnection())
+            using (var cmd = connection.CreateCommand())
+            {
+                cmd.CommandText = "SELECT 状态, 耗时, 类型, 异常信息 FROM MAIN WHERE 原文件 = @f ORDER BY ID DESC LIMIT 1";
+                cmd.Parameters.AddWithValue("@f", source);
+                using (var dr = cmd.ExecuteReader())
+                {
+                    Assert.True(dr.Read(), "no log row for " + source);
+                    return (dr.GetString(0), dr.GetDouble(1), dr.GetString(2), dr[3] as string);
+                }
+            }
+        }
+
+        // The job: AgentHost.GetPreview queues a file, the worker converts it by type and logs it.
+        [Theory]
+        [InlineData("a.docx", ".pdf", "Word", "%PDF-")]
+        [InlineData("b.xlsx", ".htm", "Excel", "<!DOCTYPE html")]
+        [InlineData("c.pptx", ".pdf", "PPT", "%PDF-")]
+        [InlineData("d.png", ".png", "图片", "\u0089PNG")]
+        [InlineData("e.pdf", ".swf", "PDF", "FWS")]
+        [InlineData("f.wav", ".mp3", "MP3", "\u00ff")]
+        public void GetPreviewConvertsByType(string name, string ext, string typeName, string magic)
+        {
+            string source = Path.Combine(_dir, name), preview = Path.Combine(_dir, "Preview", name + ext);
+            WriteSample(source);
+            FilePreviewConverter.Start();
+
+            Assert.Equal(preview, new AgentHost().GetPreview(source, preview, 20000));
+
+            var head = File.ReadAllBytes(preview);
+            Assert.Equal(magic, Encoding.GetEncoding(28591).GetString(head, 0, magic.Length));
+            var log = LogOf(source);
+            Assert.Equal(("成功", typeName), (log.Status, log.Type));
+            Assert.True(log.Cost > 0);
+        }
+
+        // A conversion that throws is logged 异常; one that ends without a preview (here a configured
+        // pdf2swf path that writes nothing) is logged 失败; GetPreview throws for both.
+        [Fact]
+        public void FailedConversionsThrowAndAreLogged()
+        {
+            string badImage = Path.Combine(_dir, "bad.png"), pdf = Path.Combine(_dir, "g.pdf");
+            File.WriteAllText(badImage, "not an image");
+            WriteSample(pdf);
+            FilePreviewConverter.Start();
+            var host = new AgentHost();
+
+            Assert.ThrowsAny<Exception>(() => host.GetPreview(badImage, badImage + ".png", 20000));
+            Assert.Equal("异常", LogOf(badImage).Status);
+            Assert.False(string.IsNullOrEmpty(LogOf(badImage).Exception));
+
+            string old = FilePreviewConfig.GetValue("Pdf2SwfPath");
+            FilePreviewConfig.SetValue("Pdf2SwfPath", "true");
+            try
+            {
+                var ex = Assert.ThrowsAny<Exception>(() => host.GetPreview(pdf, pdf + ".swf", 20000));
+                Assert.Contains("转换失败", ex.Message);
+                Assert.Equal("失败", LogOf(pdf).Status);
+            }
+            finally
+            {
+                if (old != "") FilePreviewConfig.SetValue("Pdf2SwfPath", old);
+                else using (var key = Registry.LocalMachine.OpenSubKey(FilePreviewConfig.RootKey, true)) key.DeleteValue("Pdf2SwfPath", false);
+            }
+        }
+
+        // Both watcher modes map a source to its preview with '/' paths: a folder keeps one Preview
+        // folder (Preview/x/a.docx.pdf beside x/a.docx); a CityTemp folder one per site
+        // (CityTemp/site/Preview/x/a.docx.pdf). The start scan drops orphans but keeps Excel's
+        // .files folders; deleting the source removes its preview.
+        [Theory]
+        [InlineData("watch", "")]
+        [InlineData("CityTemp", "site")]
+        public void WatcherMapsSourcesToPreviews(string watchName, string site)
+        {
+            string watch = Path.Combine(_dir, watchName), folder = Path.Combine(watch, site);
+            string source = Path.Combine(folder, "x", "a.docx");
+            string preview = Path.Combine(folder, "Preview", "x", "a.docx.pdf");
+            string orphan = Path.Combine(folder, "Preview", "x", "gone.docx.pdf");
+            string companion = Path.Combine(folder, "Preview", "x", "b.xlsx.files", "sheet001.htm");
+            Directory.CreateDirectory(Path.GetDirectoryName(source));
+            Directory.CreateDirectory(Path.GetDirectoryName(companion));
+            File.WriteAllText(source, "PK sample document");
+            File.SetLastWriteTime(source, DateTime.Now.AddHours(-1));
+            foreach (var f in new[] { preview, orphan, companion }) File.WriteAllText(f, "preview");
+
+            using (var watcher = FilePreviewWatcher.Start(watch))
+            {
+                watcher.Scan(false);
+                Assert.Equal((true, false, true), (File.Exists(preview), File.Exists(orphan), File.Exists(companion)));
+
+                File.Delete(source);
+                Assert.True(SpinWait.SpinUntil(() => !File.Exists(preview), 5000), "preview not removed: " + preview);
+            }
+        }
+    }
+}
