@@ -114,30 +114,36 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             }
         }
 
-        // Both watcher modes map a source to its preview with '/' paths: a folder keeps one Preview
-        // folder (Preview/x/a.docx.pdf beside x/a.docx); a CityTemp folder one per site
-        // (CityTemp/site/Preview/x/a.docx.pdf). The start scan drops orphans but keeps Excel's
-        // .files folders; deleting the source removes its preview.
+        // The watching job in both modes: a folder keeps one Preview folder (Preview/x/a.docx.pdf
+        // beside x/a.docx), a CityTemp folder one per site (CityTemp/site/Preview/x/a.docx.pdf).
+        // The start scan drops orphan previews but keeps Excel's .files folders; a dropped file
+        // becomes its preview (which is not itself converted); deleting the source removes it.
         [Theory]
         [InlineData("watch", "")]
         [InlineData("CityTemp", "site")]
-        public void WatcherMapsSourcesToPreviews(string watchName, string site)
+        public void WatchedFileBecomesItsPreview(string watchName, string site)
         {
             string watch = Path.Combine(_dir, watchName), folder = Path.Combine(watch, site);
-            string source = Path.Combine(folder, "x", "a.docx");
-            string preview = Path.Combine(folder, "Preview", "x", "a.docx.pdf");
+            string kept = Path.Combine(folder, "x", "keep.docx"), keptPreview = Path.Combine(folder, "Preview", "x", "keep.docx.pdf");
             string orphan = Path.Combine(folder, "Preview", "x", "gone.docx.pdf");
             string companion = Path.Combine(folder, "Preview", "x", "b.xlsx.files", "sheet001.htm");
-            Directory.CreateDirectory(Path.GetDirectoryName(source));
+            Directory.CreateDirectory(Path.GetDirectoryName(kept));
             Directory.CreateDirectory(Path.GetDirectoryName(companion));
-            File.WriteAllText(source, "PK sample document");
-            File.SetLastWriteTime(source, DateTime.Now.AddHours(-1));
-            foreach (var f in new[] { preview, orphan, companion }) File.WriteAllText(f, "preview");
+            File.WriteAllText(kept, "PK sample document");
+            File.SetLastWriteTime(kept, DateTime.Now.AddHours(-1));
+            foreach (var f in new[] { keptPreview, orphan, companion }) File.WriteAllText(f, "preview");
+            string source = Path.Combine(folder, "x", "a.docx"), preview = Path.Combine(folder, "Preview", "x", "a.docx.pdf");
 
             using (var watcher = FilePreviewWatcher.Start(watch))
             {
                 watcher.Scan(false);
-                Assert.Equal((true, false, true), (File.Exists(preview), File.Exists(orphan), File.Exists(companion)));
+                Assert.Equal((true, false, true), (File.Exists(keptPreview), File.Exists(orphan), File.Exists(companion)));
+
+                FilePreviewConverter.Start();
+                WriteSample(source);
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(preview), 5000), "no preview: " + preview);
+                Thread.Sleep(500);
+                Assert.False(Directory.Exists(Path.Combine(folder, "Preview", "Preview")), "a preview was converted as a source");
 
                 File.Delete(source);
                 Assert.True(SpinWait.SpinUntil(() => !File.Exists(preview), 5000), "preview not removed: " + preview);
