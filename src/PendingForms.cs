@@ -1,7 +1,0 @@
-// placeholder until the other issues land; the lead deletes it at merge
-using System.Windows.Forms;
-
-namespace TaldaLor.CityInterfaceAgent
-{
-    public class FormFilePreviewLog : Form { }
-}
