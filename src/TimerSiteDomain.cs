@@ -75,13 +75,10 @@ namespace TaldaLor.CityInterfaceAgent
             File.Copy(currentAssembly, bizAssembly, true);
 
             _siteDomain = AppDomain.CreateDomain(this.SiteInfo.Name, null, setup);
-            // The lambda runs inside the new domain, but it assigns to a field of this object.
-            // This class is Serializable, so that assignment lands on a copy in the other domain.
-            _siteDomain.DoCallBack(() =>
-            {
-                _remote = new TimerSiteRemote();
-                _remote.Initialize();
-            });
+            // TimerSiteRemote is a MarshalByRefObject created inside the new domain, so it loads the
+            // site's libraries there; this domain holds only a proxy to it.
+            _remote = (TimerSiteRemote)_siteDomain.CreateInstanceAndUnwrap(typeof(TimerSiteRemote).Assembly.FullName, typeof(TimerSiteRemote).FullName);
+            _remote.Initialize();
 
             File.Delete(bizAssembly);
 

@@ -12,8 +12,11 @@ namespace TaldaLor.CityInterfaceAgent
     /// Runs inside the site's AppDomain. It finds marked methods in the bin DLLs and calls each one
     /// on its own period.
     /// </summary>
-    public class TimerSiteRemote
+    public class TimerSiteRemote : MarshalByRefObject
     {
+        // Lives as long as its domain, however long the owning domain goes without calling it.
+        public override object InitializeLifetimeService() { return null; }
+
         private Dictionary<Type, object> _objects = new Dictionary<Type, object>();
         private List<TimerCallMethod> _methods = new List<TimerCallMethod>();
 
@@ -172,8 +175,6 @@ namespace TaldaLor.CityInterfaceAgent
 
             if (tcm.AllowReentrant)
             {
-                // LastState is set inside the started task, not before it. Until that task runs, a
-                // second pass can see the old state and start the method again.
                 if (DateTime.Now - tcm.Period >= tcm.LastState.StartTime)
                     return true;
             }
@@ -193,21 +194,23 @@ namespace TaldaLor.CityInterfaceAgent
         {
             object obj = GetObject(tcm.Type);
 
+            object lastResult = null;
+            // Without reentry, the previous run's result is passed as the single argument, so
+            // marked methods must take exactly one parameter.
+            if (!tcm.AllowReentrant && tcm.LastState != null)
+                lastResult = tcm.LastState.Result;
+
+            // LastState is set before the task starts, so the next pass of the loop already sees
+            // this run and NeedInvoke does not start the method again.
+            TimerCallState tcs = new TimerCallState() { Method = tcm, StartTime = DateTime.Now };
+            tcm.LastState = tcs;
+            lock (tcm.CurrentStates)
+            {
+                tcm.CurrentStates.Add(tcs);
+            }
+
             Task.Factory.StartNew(new Action(() =>
             {
-                object lastResult = null;
-                // Without reentry, the previous run's result is passed as the single argument, so
-                // marked methods must take exactly one parameter.
-                if (!tcm.AllowReentrant && tcm.LastState != null)
-                    lastResult = tcm.LastState.Result;
-
-                TimerCallState tcs = new TimerCallState() { Method = tcm, StartTime = DateTime.Now };
-                tcm.LastState = tcs;
-                lock (tcm.CurrentStates)
-                {
-                    tcm.CurrentStates.Add(tcs);
-                }
-
                 try
                 {
                     tcs.Result = tcm.MethodInfo.Invoke(obj, new object[] { lastResult });
