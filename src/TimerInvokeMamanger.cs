@@ -58,7 +58,8 @@ namespace TaldaLor.CityInterfaceAgent
                         {
                             siteDomain = new TimerSiteDomain(siteInfo);
                             siteDomain.Initialize();
-                            siteDomain.Start();
+                            // Like a known site, a new one runs only while its State is 2.
+                            siteDomain.UpdateSiteInfo(siteInfo);
                             _siteDomains.Add(siteDomain);
                         }
                         else

@@ -21,7 +21,8 @@ namespace TaldaLor.CityInterfaceAgent
         private List<TimerCallMethod> _methods = new List<TimerCallMethod>();
 
         private bool _isRunning = false;
-        private bool _isStoped = false;
+        // A loop that was never started counts as stopped, so Stop does not wait for it.
+        private bool _isStoped = true;
 
         public bool IsRuning { get { return _isRunning; } }
 

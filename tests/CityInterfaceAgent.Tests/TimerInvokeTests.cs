@@ -22,7 +22,20 @@ namespace TaldaLor.CityInterfaceAgent.Tests
 
         static void Until(Func<bool> done, string what)
         {
-            Assert.True(SpinWait.SpinUntil(done, 5000), what);
+            for (int waited = 0; !done(); waited += 20)
+            {
+                Assert.True(waited < 5000, what);
+                Thread.Sleep(20);
+            }
+        }
+
+        static string[] Counts(string log)
+        {
+            if (!File.Exists(log))
+                return new string[0];
+            // Shared for writing, so the site's method can append while this reads.
+            using (var reader = new StreamReader(new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd().Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(l => l.Split(' ')[0]).ToArray();
         }
 
         [Fact]
@@ -35,20 +48,28 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             string oldConfig = Environment.GetEnvironmentVariable("IIS_APPLICATIONHOST_CONFIG");
             var kick = (AutoResetEvent)typeof(TimerInvokeMamanger).GetField("_kickIdle", Private).GetValue(null);
             var domains = (List<TimerSiteDomain>)typeof(TimerInvokeMamanger).GetField("_siteDomains", Private).GetValue(null);
-            Func<string[]> lines = () => File.Exists(log) ? File.ReadAllLines(log).Select(l => l.Split(' ')[0]).ToArray() : new string[0];
+            Func<string[]> lines = () => Counts(log);
+            // The scan thread adds to the list, so it is read from a copy.
+            Func<TimerSiteDomain> mine = () => domains.ToArray().FirstOrDefault(d => d != null && d.SiteInfo.ID == 41);
             Directory.CreateDirectory(bin);
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/iis/sites/Default/CityInterface/bin/TimerSiteExample.dll"),
                 Path.Combine(bin, "TimerSiteExample.dll"));
-            WriteConfig(config, 2);
+            WriteConfig(config, 4);
             Environment.SetEnvironmentVariable("IIS_APPLICATIONHOST_CONFIG", config);
             try
             {
                 TimerInvokeMamanger.Start();
+                Until(() => mine() != null, "site domain made");
+                TimerSiteDomain domain = mine();
+                Assert.False(domain.IsRunning);
+                Assert.False(File.Exists(Path.Combine(bin, "CityInterfaceAgent.dll")));
+                Assert.True(TimerInvokeMamanger.Stop(5000));
+
+                WriteConfig(config, 2);
+                TimerInvokeMamanger.Start();
                 // Called at once, then a period (1 s) after the last call ended, each time with the previous result.
                 Until(() => lines().Length >= 2, "two timed calls");
                 Assert.Equal(new[] { "1", "2" }, lines().Take(2));
-                TimerSiteDomain domain = domains.Single(d => d.SiteInfo.ID == 41);
-                Assert.False(File.Exists(Path.Combine(bin, "CityInterfaceAgent.dll")));
 
                 WriteConfig(config, 4);
                 kick.Set();
@@ -62,17 +83,17 @@ namespace TaldaLor.CityInterfaceAgent.Tests
 
                 WriteConfig(config, null);
                 kick.Set();
-                Until(() => !domains.Contains(domain), "removed site dropped");
+                Until(() => mine() == null, "removed site dropped");
                 Assert.False(domain.IsRunning);
                 var appDomain = (AppDomain)typeof(TimerSiteDomain).GetField("_siteDomain", Private).GetValue(domain);
                 Assert.Throws<AppDomainUnloadedException>(() => appDomain.FriendlyName);
+                Assert.True(TimerInvokeMamanger.Stop(5000));
             }
             finally
             {
-                bool stopped = TimerInvokeMamanger.Stop(5000);
+                TimerInvokeMamanger.Stop(5000);
                 Environment.SetEnvironmentVariable("IIS_APPLICATIONHOST_CONFIG", oldConfig);
                 Directory.Delete(root, true);
-                Assert.True(stopped);
             }
         }
 
