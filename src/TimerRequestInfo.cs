@@ -368,6 +368,10 @@ namespace TaldaLor.CityInterfaceAgent
             // When EndAt is null, the lifted comparison is false, so a plan without an expiry
             // never throws here.
             if (now >= EndAt) throw new Exception("该计划已过期。");
+            // Before StartFrom the plan has not begun: a loop first runs at StartFrom itself, the other
+            // modes at their first time from StartFrom on.
+            if (now < StartFrom && Mode == TimerRequestMode.ByLoop) return StartFrom;
+            if (now < StartFrom) now = StartFrom;
 
             switch (Mode)
             {
@@ -463,14 +467,15 @@ namespace TaldaLor.CityInterfaceAgent
                             if (DayOfMonth.Length < 1) throw new Exception("未指定计划执行日。");
                             if (HourOfDay.Length < 1) throw new Exception("未指定计划执行时间。");
 
-                            var xs = new int[] { now.Month, now.Month + 1 }.SelectMany(Month => DayOfMonth, (Month, DayOfMonth) => new { Month, DayOfMonth }).SelectMany(b => HourOfDay, (b, Hour) => new { b.Month, b.DayOfMonth, Hour });
+                            // Three months, so a day the next month lacks (31 after March) still finds a run.
+                            var xs = new int[] { now.Month, now.Month + 1, now.Month + 2 }.SelectMany(Month => DayOfMonth, (Month, DayOfMonth) => new { Month, DayOfMonth }).SelectMany(b => HourOfDay, (b, Hour) => new { b.Month, b.DayOfMonth, Hour });
                             foreach (var x in xs)
                             {
                                 var year = now.Year;
                                 var month = x.Month;
                                 if (month > 12)
                                 {
-                                    month = 1;
+                                    month -= 12;
                                     year++;
                                 }
 
