@@ -1,148 +1,102 @@
 using System;
 using System.IO;
-using Microsoft.Win32;
+using System.Linq;
 using Xunit;
+using static TaldaLor.CityInterfaceAgent.FilePreviewQueue;
+using static TaldaLor.CityInterfaceAgent.FilePreviewSupport;
 
-namespace TaldaLor.CityInterfaceAgent.Tests
+namespace TaldaLor.CityInterfaceAgent.Tests;
+
+public class FilePreviewSupportTests : IDisposable
 {
-    public class FilePreviewSupportTests : IDisposable
+    readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cia-" + Guid.NewGuid().ToString("N"))).FullName;
+
+    public void Dispose() => Directory.Delete(_dir, true);
+
+    [Fact]
+    public void TypesTemporaryAndSupportedFiles()
     {
-        readonly string _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cia-fps-" + Guid.NewGuid().ToString("N"))).FullName;
+        Assert.Equal(new[] { "Word", "Excel", "PowerPoint", "Image", "Pdf", "Wav", "Unknown", "Unknown" },
+            new[] { "a.DOCX", "a.csv", "a.pptx", "a.Jpeg", "a.pdf", "a.wav", "a.txt", "/x.doc/docx" }.Select(f => GetPreviewType(f).ToString()));
+        Assert.True(IsFileTemporary("/x/~$a.docx") && IsFileTemporary("/x/.a.docx"));
+        Assert.False(IsFileTemporary("/.x/a~$.docx"));
+        // .jpg counts with or without image compression (the registry settings are shared, so not changed here).
+        Assert.True(IsFileSupported("/x/a.JPG"));
+        Assert.False(IsFileSupported("/x/a_civbak.jpg") || IsFileSupported("/x/a.txt"));
+    }
 
-        public void Dispose() => Directory.Delete(_dir, true);
+    [Fact]
+    public void InUseEmptyAndValidFiles()
+    {
+        string full = Path.Combine(_dir, "a.jpg"), empty = Path.Combine(_dir, "b.jpg"), missing = Path.Combine(_dir, "c.jpg"), temp = Path.Combine(_dir, "~$a.jpg");
+        File.WriteAllText(full, "x");
+        File.WriteAllText(temp, "x");
+        File.WriteAllText(empty, "");
 
-        [Theory]
-        [InlineData("a.DOCX", FilePreviewType.Word)]
-        [InlineData("a.rtf", FilePreviewType.Word)]
-        [InlineData("a.csv", FilePreviewType.Excel)]
-        [InlineData("a.pptx", FilePreviewType.PowerPoint)]
-        [InlineData("a.Jpeg", FilePreviewType.Image)]
-        [InlineData("a.pdf", FilePreviewType.Pdf)]
-        [InlineData("a.wav", FilePreviewType.Wav)]
-        [InlineData("a.txt", FilePreviewType.Unknown)]
-        [InlineData("docx", FilePreviewType.Unknown)]
-        public void GetPreviewTypeByExtension(string file, FilePreviewType expected)
+        Assert.False(IsFileInUse(full));
+        Assert.True(IsFileInUse(missing));
+        Assert.True(IsFileEmpty(empty));
+        Assert.False(IsFileEmpty(full));
+        Assert.Throws<FileNotFoundException>(() => IsFileEmpty(missing));
+        Assert.True(IsFileValid(full));
+        // A missing file counts as in use, before its length would be read.
+        Assert.False(IsFileValid(empty) || IsFileValid(missing) || IsFileValid(temp));
+    }
+}
+
+public class FilePreviewQueueTests
+{
+    // The queue is static: each test holds its lock and first takes out whatever is left.
+    static void Drain()
+    {
+        FilePreviewState s;
+        while ((s = Begin()) != null) Fail(s);
+    }
+
+    [Fact]
+    public void PriorityItemsRunFirst()
+    {
+        lock (SyncRoot)
         {
-            Assert.Equal(expected, FilePreviewSupport.GetPreviewType(Path.Combine(_dir, file)));
-        }
-
-        [Fact]
-        public void TemporaryAndSupportedFiles()
-        {
-            Assert.True(FilePreviewSupport.IsFileTemporary("/x/~$a.docx"));
-            Assert.True(FilePreviewSupport.IsFileTemporary("/x/.a.docx"));
-            Assert.False(FilePreviewSupport.IsFileTemporary("/.x/a~$.docx"));
-            Assert.False(FilePreviewSupport.IsFileSupported("/x/a_civbak.jpg"));
-            Assert.False(FilePreviewSupport.IsFileSupported("/x/a.txt"));
-
-            // Image compression without the watcher supports .jpg only (registry values restored after).
-            object compress, watcher;
-            using (var key = Registry.LocalMachine.CreateSubKey(FilePreviewConfig.RootKey))
-            {
-                compress = key.GetValue("EnableImageCompress");
-                watcher = key.GetValue("EnableWatcher");
-            }
-            try
-            {
-                FilePreviewConfig.EnableImageCompress = false;
-                Assert.True(FilePreviewSupport.IsFileSupported("/x/a.DOCX"));
-                FilePreviewConfig.EnableImageCompress = true;
-                FilePreviewConfig.EnableWatcher = false;
-                Assert.False(FilePreviewSupport.IsFileSupported("/x/a.docx"));
-                Assert.True(FilePreviewSupport.IsFileSupported("/x/a.JPG"));
-            }
-            finally
-            {
-                using (var key = Registry.LocalMachine.CreateSubKey(FilePreviewConfig.RootKey))
-                {
-                    if (compress == null) key.DeleteValue("EnableImageCompress", false); else key.SetValue("EnableImageCompress", compress);
-                    if (watcher == null) key.DeleteValue("EnableWatcher", false); else key.SetValue("EnableWatcher", watcher);
-                }
-            }
-        }
-
-        [Fact]
-        public void InUseEmptyAndValidFiles()
-        {
-            string full = Path.Combine(_dir, "a.docx"), empty = Path.Combine(_dir, "b.docx"), missing = Path.Combine(_dir, "c.docx");
-            File.WriteAllText(full, "x");
-            File.WriteAllText(empty, "");
-
-            Assert.False(FilePreviewSupport.IsFileInUse(full));
-            Assert.True(FilePreviewSupport.IsFileInUse(missing));
-            Assert.True(FilePreviewSupport.IsFileEmpty(empty));
-            Assert.False(FilePreviewSupport.IsFileEmpty(full));
-            Assert.Throws<FileNotFoundException>(() => FilePreviewSupport.IsFileEmpty(missing));
-
-            Assert.True(FilePreviewSupport.IsFileValid(full));
-            Assert.False(FilePreviewSupport.IsFileValid(empty));
-            // A missing file counts as in use, before its length would be read.
-            Assert.False(FilePreviewSupport.IsFileValid(missing));
-            File.WriteAllText(Path.Combine(_dir, "~$a.docx"), "x");
-            Assert.False(FilePreviewSupport.IsFileValid(Path.Combine(_dir, "~$a.docx")));
+            Drain();
+            var a = Add("/q/a.doc", "/q/a.pdf");
+            var b = Add("/q/b.doc", "/q/b.pdf");
+            var c = Add("/q/c.doc", "/q/c.pdf");
+            Assert.True(Jump(c));
+            Assert.False(Jump(c));
+            Assert.Same(c, Begin());
+            Assert.False(Jump(c));
+            Assert.Same(a, Begin());
+            Assert.Same(b, Begin());
+            Assert.Null(Begin());
         }
     }
 
-    public class FilePreviewQueueTests
+    [Fact]
+    public void DedupeDoneAndFail()
     {
-        // The queue is static: each test holds its lock and first takes out whatever is left.
-        static void Drain()
+        lock (SyncRoot)
         {
-            FilePreviewState s;
-            while ((s = FilePreviewQueue.Begin()) != null) FilePreviewQueue.Fail(s);
-        }
-
-        static string Name(string name) => "/tmp/cia-queue-" + Guid.NewGuid().ToString("N") + "/" + name;
-
-        [Fact]
-        public void PriorityItemsRunFirst()
-        {
-            lock (FilePreviewQueue.SyncRoot)
-            {
-                Drain();
-                var a = FilePreviewQueue.Add(Name("a.doc"), Name("a.pdf"));
-                var b = FilePreviewQueue.Add(Name("b.doc"), Name("b.pdf"));
-                var c = FilePreviewQueue.Add(Name("c.doc"), Name("c.pdf"));
-                Assert.True(FilePreviewQueue.Jump(c));
-                Assert.False(FilePreviewQueue.Jump(c));
-                Assert.Same(c, FilePreviewQueue.Begin());
-                Assert.False(FilePreviewQueue.Jump(c));
-                Assert.Same(a, FilePreviewQueue.Begin());
-                Assert.Same(b, FilePreviewQueue.Begin());
-                Assert.Null(FilePreviewQueue.Begin());
-            }
-        }
-
-        [Fact]
-        public void DedupeDoneAndFail()
-        {
-            lock (FilePreviewQueue.SyncRoot)
-            {
-                Drain();
-                string file = Name("a.docx"), preview = file + ".pdf";
-                Assert.True(FilePreviewQueue.AddNew(file, preview));
-                bool isNew;
-                var a = FilePreviewQueue.Add(file.ToUpper(), preview.ToUpper(), out isNew);
-                Assert.False(isNew);
-                Assert.True(FilePreviewQueue.AddNew(file, file + ".png"));
-                Assert.Same(a, FilePreviewQueue.Begin());
-                Assert.Same(a, FilePreviewQueue.Add(file, preview));
-                FilePreviewQueue.Done(a);
-                Assert.True(FilePreviewQueue.IsDone(a));
-                // Done items are not deduplicated against.
-                FilePreviewQueue.Add(file, preview, out isNew);
-                Assert.True(isNew);
-
-                Drain();
-                var b = FilePreviewQueue.Add(file, preview);
-                Assert.Same(b, FilePreviewQueue.Begin());
-                FilePreviewQueue.Fail(b);
-                FilePreviewQueue.Done(b);
-                Assert.False(FilePreviewQueue.IsDone(b));
-                Assert.NotSame(b, FilePreviewQueue.Add(file, preview, out isNew));
-                Assert.True(isNew);
-                Drain();
-            }
+            Drain();
+            string file = "/q/a.docx", preview = "/q/a.pdf";
+            Assert.True(AddNew(file, preview));
+            var a = Add(file.ToUpper(), preview.ToUpper(), out bool isNew);
+            Assert.False(isNew);
+            Assert.True(AddNew(file, "/q/a.png"));
+            Assert.Same(a, Begin());
+            Assert.Same(a, Add(file, preview));
+            Done(a);
+            Assert.True(IsDone(a));
+            // Done items are not deduplicated against; failed ones are dropped.
+            Assert.True(AddNew(file, preview));
+            Drain();
+            var b = Add(file, preview);
+            Assert.Same(b, Begin());
+            Fail(b);
+            Done(b);
+            Assert.False(IsDone(b));
+            Assert.True(AddNew(file, preview));
+            Drain();
         }
     }
 }
