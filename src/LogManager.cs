@@ -105,7 +105,8 @@ namespace TaldaLor.CityInterfaceAgent
 
         public static SQLiteConnection CreateDbConnection()
         {
-            return new SQLiteConnection(String.Format("Data Source={0}", _dbPath));
+            // Enlist=False: under Mono a WCF call leaves an ambient transaction on its thread, which would hold the database locked.
+            return new SQLiteConnection(String.Format("Data Source={0};Enlist=False", _dbPath));
         }
 
         public static SQLiteConnection OpenDbConnection()
