@@ -33,6 +33,8 @@ namespace TaldaLor.CityInterfaceAgent
         public FormWatcher(bool startImmediately)
         {
             InitializeComponent();
+            // 微服务按钮按设置显示
+            iCloud.Visible = iCloud.Enabled = FilePreviewConfig.EnableMicroService;
             // The handle has to exist before Invoke is used below and before the timer thread
             // marshals UI updates onto this form.
             this.CreateHandle();
