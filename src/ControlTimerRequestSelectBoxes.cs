@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace TaldaLor.CityInterfaceAgent {
 	/// <summary>
-	/// 计划选择控件的共同部分，仿照 ControlTimerRequestSelectMonth：一组复选框、全选/反选链接，
+	/// 计划选择控件的共同部分：一组复选框、全选/反选链接，
 	/// Text 为所选内容的描述（PopupComboBox 显示它）。第 i 个复选框的值为 first + i。
 	/// </summary>
 	public class ControlTimerRequestSelectBoxes : UserControl {

@@ -83,10 +83,10 @@ namespace TaldaLor.CityInterfaceAgent
 						ConvertImage(fps.FilePath, fps.PreviewPath);
 						break;
 					case FilePreviewType.Pdf:
-						RunTool(GetToolPath("Pdf2SwfPath", "pdf2swf"), string.Format("\"{0}\" -o \"{1}\" -f -T 9 -q", fps.FilePath, fps.PreviewPath));
+						RunTool("pdf2swf", string.Format("\"{0}\" -o \"{1}\" -f -T 9 -q", fps.FilePath, fps.PreviewPath));
 						break;
 					case FilePreviewType.Wav:
-						RunTool(GetToolPath("LamePath", "lame"), string.Format("--quiet \"{0}\" \"{1}\"", fps.FilePath, fps.PreviewPath));
+						RunTool("lame", string.Format("--quiet \"{0}\" \"{1}\"", fps.FilePath, fps.PreviewPath));
 						break;
 				}
 				log.Status = File.Exists(fps.PreviewPath) ? "成功" : "失败";
@@ -168,12 +168,6 @@ namespace TaldaLor.CityInterfaceAgent
 			using (Image image = Image.FromFile(filePath))
 				width = Math.Min(image.Width, 1024);
 			Thumbnail.MakeByWidth(filePath, previewPath, width);
-		}
-		//工具路径可在注册表中配置，未配置时按名称在 PATH 中查找
-		private static string GetToolPath(string key, string name)
-		{
-			string path = FilePreviewConfig.GetValue(key);
-			return string.IsNullOrWhiteSpace(path) ? name : path;
 		}
 		private static void RunTool(string fileName, string arguments)
 		{

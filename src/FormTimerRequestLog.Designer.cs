@@ -31,11 +31,11 @@ namespace TaldaLor.CityInterfaceAgent
             this.components = new System.ComponentModel.Container();
             this.listViewLog = new System.Windows.Forms.ListView();
             this.columnTime = new System.Windows.Forms.ColumnHeader();
-            this.columnFileName = new System.Windows.Forms.ColumnHeader();
-            this.columnType = new System.Windows.Forms.ColumnHeader();
+            this.columnName = new System.Windows.Forms.ColumnHeader();
+            this.columnMethod = new System.Windows.Forms.ColumnHeader();
             this.columnUrl = new System.Windows.Forms.ColumnHeader();
             this.columnStatus = new System.Windows.Forms.ColumnHeader();
-            this.columnException = new System.Windows.Forms.ColumnHeader();
+            this.columnResult = new System.Windows.Forms.ColumnHeader();
             this.columnCost = new System.Windows.Forms.ColumnHeader();
             this.datePickerFrom = new System.Windows.Forms.DateTimePicker();
             this.label1 = new System.Windows.Forms.Label();
@@ -68,12 +68,12 @@ namespace TaldaLor.CityInterfaceAgent
             this.listViewLog.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.listViewLog.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnTime,
-            this.columnFileName,
-            this.columnType,
+            this.columnName,
+            this.columnMethod,
             this.columnUrl,
             this.columnStatus,
             this.columnCost,
-            this.columnException});
+            this.columnResult});
             this.listViewLog.FullRowSelect = true;
             this.listViewLog.GridLines = true;
             this.listViewLog.HideSelection = false;
@@ -92,15 +92,15 @@ namespace TaldaLor.CityInterfaceAgent
             this.columnTime.Text = "请求时间";
             this.columnTime.Width = 140;
             //
-            // columnFileName
+            // columnName
             //
-            this.columnFileName.Text = "请求名称";
-            this.columnFileName.Width = 120;
+            this.columnName.Text = "请求名称";
+            this.columnName.Width = 120;
             // 
-            // columnType
+            // columnMethod
             // 
-            this.columnType.Text = "请求方法";
-            this.columnType.Width = 70;
+            this.columnMethod.Text = "请求方法";
+            this.columnMethod.Width = 70;
             //
             // columnUrl
             //
@@ -112,10 +112,10 @@ namespace TaldaLor.CityInterfaceAgent
             this.columnStatus.Text = "请求状态";
             this.columnStatus.Width = 80;
             //
-            // columnException
+            // columnResult
             //
-            this.columnException.Text = "返回结果";
-            this.columnException.Width = 220;
+            this.columnResult.Text = "返回结果";
+            this.columnResult.Width = 220;
             // 
             // columnCost
             // 
@@ -364,12 +364,12 @@ namespace TaldaLor.CityInterfaceAgent
 
         private System.Windows.Forms.ListView listViewLog;
         private System.Windows.Forms.ColumnHeader columnTime;
-        private System.Windows.Forms.ColumnHeader columnFileName;
-        private System.Windows.Forms.ColumnHeader columnType;
+        private System.Windows.Forms.ColumnHeader columnName;
+        private System.Windows.Forms.ColumnHeader columnMethod;
         private System.Windows.Forms.ColumnHeader columnUrl;
         private System.Windows.Forms.ColumnHeader columnStatus;
         private System.Windows.Forms.ColumnHeader columnCost;
-        private System.Windows.Forms.ColumnHeader columnException;
+        private System.Windows.Forms.ColumnHeader columnResult;
         private System.Windows.Forms.DateTimePicker datePickerFrom;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;

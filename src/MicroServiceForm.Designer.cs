@@ -431,6 +431,7 @@ namespace TaldaLor.CityInterfaceAgent
             this.linkAgentHost.TabStop = true;
             this.linkAgentHost.Text = "控制器运行中";
             this.linkAgentHost.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
+            this.linkAgentHost.UseCompatibleTextRendering = true;
             this.linkAgentHost.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkAgentHost_LinkClicked);
             // 
             // label7

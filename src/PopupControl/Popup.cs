@@ -14,7 +14,6 @@ namespace PopupControl
 
         public Popup(Control content)
         {
-            if (content == null) throw new ArgumentNullException("content");
             _content = content;
             this.AutoSize = false;
             this.DoubleBuffered = true;
@@ -39,7 +38,6 @@ namespace PopupControl
         /// </summary>
         public void Show(Control control)
         {
-            if (control == null) throw new ArgumentNullException("control");
             var width = Math.Max(control.Width, _content.Width);
             _content.Width = width;
             _host.Size = _content.Size;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Threading;
-using Microsoft.Win32;
 using Xunit;
 
 namespace TaldaLor.CityInterfaceAgent.Tests
@@ -84,14 +83,14 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             Assert.True(log.Cost > 0);
         }
 
-        // A conversion that throws is logged 异常; one that ends without a preview (here a configured
-        // pdf2swf path that writes nothing) is logged 失败; GetPreview throws for both.
+        // A conversion that throws, or a tool that exits with an error (pdf2swf refuses a .pdf that
+        // is not a PDF), is logged 异常 with its message; GetPreview throws for both.
         [Fact]
         public void FailedConversionsThrowAndAreLogged()
         {
-            string badImage = Path.Combine(_dir, "bad.png"), pdf = Path.Combine(_dir, "g.pdf");
+            string badImage = Path.Combine(_dir, "bad.png"), badPdf = Path.Combine(_dir, "g.pdf");
             File.WriteAllText(badImage, "not an image");
-            WriteSample(pdf);
+            File.WriteAllText(badPdf, "not a pdf");
             FilePreviewConverter.Start();
             var host = new AgentHost();
 
@@ -99,19 +98,9 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             Assert.Equal("异常", LogOf(badImage).Status);
             Assert.False(string.IsNullOrEmpty(LogOf(badImage).Exception));
 
-            string old = FilePreviewConfig.GetValue("Pdf2SwfPath");
-            FilePreviewConfig.SetValue("Pdf2SwfPath", "true");
-            try
-            {
-                var ex = Assert.ThrowsAny<Exception>(() => host.GetPreview(pdf, pdf + ".swf", 20000));
-                Assert.Contains("转换失败", ex.Message);
-                Assert.Equal("失败", LogOf(pdf).Status);
-            }
-            finally
-            {
-                if (old != "") FilePreviewConfig.SetValue("Pdf2SwfPath", old);
-                else using (var key = Registry.LocalMachine.OpenSubKey(FilePreviewConfig.RootKey, true)) key.DeleteValue("Pdf2SwfPath", false);
-            }
+            var ex = Assert.ThrowsAny<Exception>(() => host.GetPreview(badPdf, badPdf + ".swf", 20000));
+            Assert.Contains("pdf2swf 返回 1", ex.Message);
+            Assert.Equal(("异常", ex.Message), (LogOf(badPdf).Status, LogOf(badPdf).Exception));
         }
 
         // The watching job in both modes: a folder keeps one Preview folder (Preview/x/a.docx.pdf

@@ -186,9 +186,8 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             File.SetLastWriteTime(source, DateTime.Now.AddMinutes(-1));
             Assert.Equal(preview, host.GetPreview(source, preview, 0));
 
-            // Welcome to a process that never subscribed does nothing; PostTrace drops subscribers
-            // whose channel throws or is no longer open and keeps the others.
-            host.Welcome(-1);
+            // PostTrace drops subscribers whose channel throws or is no longer open and keeps the
+            // others.
             var good = new FakeCallback();
             var throwing = new FakeCallback { Throws = true };
             var closed = new FakeCallback { State = CommunicationState.Closed };
