@@ -35,7 +35,13 @@ namespace TaldaLor.CityInterfaceAgent {
 		void InvalidateDescription() {
 			_isDescriptionValid = false;
 			// Setting several boxes at once raises many CheckedChanged events; the flag lets only
-			// the first queued callback rebuild Text. BeginInvoke needs a created handle.
+			// the first queued callback rebuild Text. BeginInvoke needs a created handle, so
+			// without one Text is rebuilt at once.
+			if (!IsHandleCreated) {
+				base.Text = Description;
+				_isDescriptionValid = true;
+				return;
+			}
 			BeginInvoke((Action)(() => {
 				if (_isDescriptionValid) return;
 				_isDescriptionValid = true;

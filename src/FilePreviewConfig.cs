@@ -180,7 +180,7 @@ namespace TaldaLor.CityInterfaceAgent
 
         public static bool IsFolderExcluded(string path)
         {
-            return ExcludeFolders.Any(s => string.Compare(s, path) == 0);
+            return ExcludeFolders.Any(s => string.Compare(s, path, true) == 0);
         }
     }
 }

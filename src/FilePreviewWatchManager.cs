@@ -57,8 +57,10 @@ namespace TaldaLor.CityInterfaceAgent
 			{
 				UpdateWatchers();
 			}
-			catch
-			{ }
+			catch (Exception ex)
+			{
+				TraceManager.Warn("更新 文件监视 时发生异常：" + ex.Message, "预览");
+			}
 			_timerUpdate = new Timer(OnUpdate, null, 5000 * 60, Timeout.Infinite);
 		}
 		#endregion
@@ -100,8 +102,8 @@ namespace TaldaLor.CityInterfaceAgent
 			//启动需要侦测的站点目录
 			foreach (string folder in excepts)
 			{
-				// The addition pass compares paths case-sensitively.
-				if (_watchers.Any((fwp) => string.Compare(fwp.WatchPath, folder) == 0))
+				// The addition pass compares paths case-insensitively too.
+				if (_watchers.Any((fwp) => string.Compare(fwp.WatchPath, folder, true) == 0))
 					continue;
 				_watchers.Add(FilePreviewWatcher.Start(folder));
 				TraceManager.Info("开始监视文件夹：" + folder, "预览");

@@ -129,13 +129,14 @@ namespace TaldaLor.CityInterfaceAgent
 
         private void iAdd_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+            using (FolderBrowserDialog folderDialog = new FolderBrowserDialog())
+            {
+                if (folderDialog.ShowDialog() != DialogResult.OK)
+                    return;
 
-            if (folderDialog.ShowDialog() != DialogResult.OK)
-                return;
-
-            // The same path can be added more than once. Nothing checks for duplicates.
-            listBoxIncludeFolders.Items.Add(folderDialog.SelectedPath);
+                // The same path can be added more than once. Nothing checks for duplicates.
+                listBoxIncludeFolders.Items.Add(folderDialog.SelectedPath);
+            }
         }
 
         private void iRemove_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -237,8 +238,8 @@ namespace TaldaLor.CityInterfaceAgent
 
         private void btnImageCompressConfig_Click(object sender, EventArgs e)
         {
-            FormImageCompressConfig formImageCompressConfig = new FormImageCompressConfig();
-            formImageCompressConfig.ShowDialog();
+            using (FormImageCompressConfig formImageCompressConfig = new FormImageCompressConfig())
+                formImageCompressConfig.ShowDialog();
         }
 
         #region Windows窗体设计器生成的代码

@@ -172,7 +172,7 @@ namespace TaldaLor.CityInterfaceAgent
                 if (listViewLog.SelectedIndices.Count < 1) return;
                 var index = listViewLog.SelectedIndices[0];
                 var logIds = (List<int>)listViewLog.Tag;
-                var connection = FilePreviewLogManager.OpenDbConnection();
+                using (var connection = FilePreviewLogManager.OpenDbConnection())
                 using (var cmd = connection.CreateCommand())
                 {
                     cmd.CommandText = "SELECT MAIN.请求URL FROM MAIN WHERE MAIN.ID = " + logIds[index];
@@ -243,7 +243,7 @@ namespace TaldaLor.CityInterfaceAgent
             if (MessageBox.Show(this, "是否清空日志？", "询问", MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes) return;
             try
             {
-                var connection = FilePreviewLogManager.OpenDbConnection();
+                using (var connection = FilePreviewLogManager.OpenDbConnection())
                 using (var cmd = connection.CreateCommand())
                 {
                     cmd.CommandText = "DELETE FROM MAIN;";
@@ -299,154 +299,156 @@ namespace TaldaLor.CityInterfaceAgent
                         var dateTo = DateTime.Now;
                         var type = (string)null;
                         var status = (string)null;
-                        var connection = FilePreviewLogManager.OpenDbConnection();
-                        // Filter values are read before the combo boxes are rebuilt, because
-                        // rebuilding resets their selection.
-                        Invoke(new Action(() =>
+                        using (var connection = FilePreviewLogManager.OpenDbConnection())
                         {
-                            dateFrom = datePickerFrom.Value;
-                            dateTo = datePickerTo.Value;
-                            type = comboBoxType.Text;
-                            status = comboBoxStatus.Text;
-                        }));
-                        var dtFrom = dateFrom.Date;
-                        // Whole days are used, and the end date is inclusive. For example,
-                        // choosing the 3rd to the 3rd covers midnight on the 3rd up to midnight on
-                        // the 4th. The bounds are in ticks, so this assumes the stored values
-                        // compare the same way ticks do.
-                        var dtTo = dateTo.Date.AddDays(1);
-                        var condition = $"请求时间>={dtFrom.Ticks} AND 请求时间<{dtTo.Ticks}";
-
-                        // 查询数据
-                        var count = 0;
-                        using (var cmd = connection.CreateCommand())
-                        {
-                            cmd.CommandText = $"SELECT COUNT(ID) FROM MAIN WHERE {condition} ORDER BY MAIN.请求时间 DESC";
-                            // The total count sets the list capacity and the denominator for
-                            // progress.
-                            count = Convert.ToInt32(cmd.ExecuteScalar());
-                        }
-                        var progress = 0;
-                        var permill = 0;
-                        var oldPermill = 0;
-                        Invoke(new Action(() =>
-                        {
-                            progressBar.Minimum = 0;
-                            progressBar.Maximum = 1000;
-                            progressBar.Value = 0;
-                            labelLoading.Text = $"正在查询...";
-                        }));
-
-                        // 获取请求类型
-                        Invoke(new Action(() =>
-                        {
-                            comboBoxType.Items.Clear();
-                            comboBoxType.Items.Add(@"<全部>");
-                            // Setting SelectedIndex raises SelectedIndexChanged, which calls
-                            // InvalidateLog again. The _isValidating flag stops that call from
-                            // starting another query.
-                            comboBoxType.SelectedIndex = 0;
-                        }));
-                        using (var cmd = connection.CreateCommand())
-                        {
-                            // Only the types present in the date range are listed.
-                            cmd.CommandText = $"SELECT DISTINCT 类型 FROM MAIN WHERE {condition} ORDER BY 类型";
-                            using (var dr = cmd.ExecuteReader())
-                            {
-                                while (dr.Read())
-                                {
-                                    Invoke(new Action(() =>
-                                    {
-                                        comboBoxType.Items.Add(dr[0]);
-                                    }));
-                                }
-                            }
-                        }
-                        Invoke(new Action(() =>
-                        {
-                            // The previous choice is restored. If it is no longer present in the
-                            // list, the selection falls back to <全部>.
-                            comboBoxType.Text = type;
-                        }));
-
-                        // 获取请求状态
-                        Invoke(new Action(() =>
-                        {
-                            comboBoxStatus.Items.Clear();
-                            comboBoxStatus.Items.Add(@"<全部>");
-                            comboBoxStatus.SelectedIndex = 0;
-                        }));
-                        using (var cmd = connection.CreateCommand())
-                        {
-                            cmd.CommandText = $"SELECT DISTINCT 状态 FROM MAIN WHERE {condition} ORDER BY 状态";
-                            using (var dr = cmd.ExecuteReader())
-                            {
-                                while (dr.Read())
-                                {
-                                    Invoke(new Action(() =>
-                                    {
-                                        comboBoxStatus.Items.Add(dr[0]);
-                                    }));
-                                }
-                            }
-                        }
-                        Invoke(new Action(() =>
-                        {
-                            comboBoxStatus.Text = status;
-                        }));
-
-                        // 筛选条件
-                        var filterType = !string.IsNullOrWhiteSpace(type) && type != "<全部>";
-                        var filterStatus = !string.IsNullOrWhiteSpace(status) && status != "<全部>";
-                        if (filterType) condition += " AND 类型 = @type";
-                        if (filterStatus) condition += " AND 状态 = @status";
-                        // The sort column and direction come only from the fixed strings set in
-                        // the column-click handler.
-                        var sortString = $"{_sortField} {_sortOrder}"; // 排序方式
-
-                        // 查询记录
-                        using (var cmd = connection.CreateCommand())
-                        {
-                            cmd.CommandText = $"SELECT ID FROM MAIN WHERE {condition} ORDER BY {sortString}";
-                            if (filterType) cmd.Parameters.AddWithValue("@type", type);
-                            if (filterStatus) cmd.Parameters.AddWithValue("@status", status);
-                            var logIds = new List<int>(count);
-
-                            using (var dr = cmd.ExecuteReader())
-                            {
-                                while (dr.Read())
-                                {
-                                    // Reading stops if the form closes during a long query.
-                                    if (IsDisposed)
-                                    {
-                                        break;
-                                    }
-                                    // Progress is in thousandths, to match the bar's 0–1000 range.
-                                    // For example, row 250 of 1000 gives 250, shown as 25.00%. The
-                                    // UI is updated only when the value changes.
-                                    permill = (int)(progress++ * 1.0 / count * 1000);
-                                    if (permill != oldPermill)
-                                    {
-                                        oldPermill = permill;
-                                        Invoke(new Action(() =>
-                                        {
-                                            progressBar.Value = permill;
-                                            labelLoading.Text = $"{permill / 1000.0:P}";
-                                        }));
-                                    }
-                                    logIds.Add(Convert.ToInt32(dr[0]));
-                                }
-                            }
-                            if (IsDisposed) return;
+                            // Filter values are read before the combo boxes are rebuilt, because
+                            // rebuilding resets their selection.
                             Invoke(new Action(() =>
                             {
-                                // The row connection is kept open across queries, because a row
-                                // fetch happens for every visible item.
-                                if (_connectionForVirtualList == null) _connectionForVirtualList = FilePreviewLogManager.OpenDbConnection();
-                                UpdateVirtualIds(logIds);
-                                progressBar.Value = 1000;
-                                labelLoading.Text = $"共 {logIds.Count} 条记录";
+                                dateFrom = datePickerFrom.Value;
+                                dateTo = datePickerTo.Value;
+                                type = comboBoxType.Text;
+                                status = comboBoxStatus.Text;
                             }));
+                            var dtFrom = dateFrom.Date;
+                            // Whole days are used, and the end date is inclusive. For example,
+                            // choosing the 3rd to the 3rd covers midnight on the 3rd up to midnight on
+                            // the 4th. The bounds are in ticks, so this assumes the stored values
+                            // compare the same way ticks do.
+                            var dtTo = dateTo.Date.AddDays(1);
+                            var condition = $"请求时间>={dtFrom.Ticks} AND 请求时间<{dtTo.Ticks}";
+
+                            // 查询数据
+                            var count = 0;
+                            using (var cmd = connection.CreateCommand())
+                            {
+                                cmd.CommandText = $"SELECT COUNT(ID) FROM MAIN WHERE {condition} ORDER BY MAIN.请求时间 DESC";
+                                // The total count sets the list capacity and the denominator for
+                                // progress.
+                                count = Convert.ToInt32(cmd.ExecuteScalar());
+                            }
+                            var progress = 0;
+                            var permill = 0;
+                            var oldPermill = 0;
+                            Invoke(new Action(() =>
+                            {
+                                progressBar.Minimum = 0;
+                                progressBar.Maximum = 1000;
+                                progressBar.Value = 0;
+                                labelLoading.Text = $"正在查询...";
+                            }));
+
+                            // 获取请求类型
+                            Invoke(new Action(() =>
+                            {
+                                comboBoxType.Items.Clear();
+                                comboBoxType.Items.Add(@"<全部>");
+                                // Setting SelectedIndex raises SelectedIndexChanged, which calls
+                                // InvalidateLog again. The _isValidating flag stops that call from
+                                // starting another query.
+                                comboBoxType.SelectedIndex = 0;
+                            }));
+                            using (var cmd = connection.CreateCommand())
+                            {
+                                // Only the types present in the date range are listed.
+                                cmd.CommandText = $"SELECT DISTINCT 类型 FROM MAIN WHERE {condition} ORDER BY 类型";
+                                using (var dr = cmd.ExecuteReader())
+                                {
+                                    while (dr.Read())
+                                    {
+                                        Invoke(new Action(() =>
+                                        {
+                                            comboBoxType.Items.Add(dr[0]);
+                                        }));
+                                    }
+                                }
+                            }
+                            Invoke(new Action(() =>
+                            {
+                                // The previous choice is restored. If it is no longer present in the
+                                // list, the selection falls back to <全部>.
+                                comboBoxType.Text = type;
+                            }));
+
+                            // 获取请求状态
+                            Invoke(new Action(() =>
+                            {
+                                comboBoxStatus.Items.Clear();
+                                comboBoxStatus.Items.Add(@"<全部>");
+                                comboBoxStatus.SelectedIndex = 0;
+                            }));
+                            using (var cmd = connection.CreateCommand())
+                            {
+                                cmd.CommandText = $"SELECT DISTINCT 状态 FROM MAIN WHERE {condition} ORDER BY 状态";
+                                using (var dr = cmd.ExecuteReader())
+                                {
+                                    while (dr.Read())
+                                    {
+                                        Invoke(new Action(() =>
+                                        {
+                                            comboBoxStatus.Items.Add(dr[0]);
+                                        }));
+                                    }
+                                }
+                            }
+                            Invoke(new Action(() =>
+                            {
+                                comboBoxStatus.Text = status;
+                            }));
+
+                            // 筛选条件
+                            var filterType = !string.IsNullOrWhiteSpace(type) && type != "<全部>";
+                            var filterStatus = !string.IsNullOrWhiteSpace(status) && status != "<全部>";
+                            if (filterType) condition += " AND 类型 = @type";
+                            if (filterStatus) condition += " AND 状态 = @status";
+                            // The sort column and direction come only from the fixed strings set in
+                            // the column-click handler.
+                            var sortString = $"{_sortField} {_sortOrder}"; // 排序方式
+
+                            // 查询记录
+                            using (var cmd = connection.CreateCommand())
+                            {
+                                cmd.CommandText = $"SELECT ID FROM MAIN WHERE {condition} ORDER BY {sortString}";
+                                if (filterType) cmd.Parameters.AddWithValue("@type", type);
+                                if (filterStatus) cmd.Parameters.AddWithValue("@status", status);
+                                var logIds = new List<int>(count);
+
+                                using (var dr = cmd.ExecuteReader())
+                                {
+                                    while (dr.Read())
+                                    {
+                                        // Reading stops if the form closes during a long query.
+                                        if (IsDisposed)
+                                        {
+                                            break;
+                                        }
+                                        // Progress is in thousandths, to match the bar's 0–1000 range.
+                                        // For example, row 250 of 1000 gives 250, shown as 25.00%. The
+                                        // UI is updated only when the value changes.
+                                        permill = Math.Min(1000, (int)(progress++ * 1.0 / count * 1000));
+                                        if (permill != oldPermill)
+                                        {
+                                            oldPermill = permill;
+                                            Invoke(new Action(() =>
+                                            {
+                                                progressBar.Value = permill;
+                                                labelLoading.Text = $"{permill / 1000.0:P}";
+                                            }));
+                                        }
+                                        logIds.Add(Convert.ToInt32(dr[0]));
+                                    }
+                                }
+                                if (IsDisposed) return;
+                                Invoke(new Action(() =>
+                                {
+                                    // The row connection is kept open across queries, because a row
+                                    // fetch happens for every visible item.
+                                    if (_connectionForVirtualList == null) _connectionForVirtualList = FilePreviewLogManager.OpenDbConnection();
+                                    UpdateVirtualIds(logIds);
+                                    progressBar.Value = 1000;
+                                    labelLoading.Text = $"共 {logIds.Count} 条记录";
+                                }));
+                            }
                         }
                     }
                     catch (Exception ex)

@@ -69,6 +69,7 @@ namespace TaldaLor.CityInterfaceAgent
             "低清（320P）",
             "标清（480P）（推荐）",
             "高清（720P）",
+            "不压缩",
             "自定义（XXXP）"});
             this.cmbSize.Location = new System.Drawing.Point(96, 107);
             this.cmbSize.Name = "cmbSize";

@@ -40,7 +40,8 @@ namespace TaldaLor.CityInterfaceAgent
                     w = Convert.ToInt32(lw.Trim('P', ' '));
                     break;
             }
-            if (w < 0)
+            // -1 is the 不压缩 option itself.
+            if (w < 0 && lw != "不压缩")
             {
                 MessageBox.Show("压缩尺寸定义不规范，请修订");
                 return false;

@@ -425,6 +425,14 @@ namespace TaldaLor.CityInterfaceAgent {
 			if (disposing && components != null) {
 				components.Dispose();
 			}
+			// Only one mode control is placed in the panel; the others are disposed here.
+			if (disposing) {
+				_byLoop.Dispose();
+				_byDay.Dispose();
+				_byWeek.Dispose();
+				_byMonth.Dispose();
+				_byYear.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

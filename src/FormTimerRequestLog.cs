@@ -442,7 +442,7 @@ namespace TaldaLor.CityInterfaceAgent
                                         // Progress is in thousandths, to match the bar's 0–1000 range.
                                         // For example, row 250 of 1000 gives 250, shown as 25.00%. The
                                         // UI is updated only when the value changes.
-                                        permill = (int)(progress++ * 1.0 / count * 1000);
+                                        permill = Math.Min(1000, (int)(progress++ * 1.0 / count * 1000));
                                         if (permill != oldPermill)
                                         {
                                             oldPermill = permill;

@@ -39,16 +39,17 @@ namespace TaldaLor.CityInterfaceAgent
             // marshals UI updates onto this form.
             this.CreateHandle();
 
-            checkServerState();
             if (startImmediately)
             {
                 // Start blocks in a retry loop, so it is run synchronously here on the
-                // constructor's thread, before Application.Run shows the window.
+                // constructor's thread, before Application.Run shows the window, and before
+                // polling begins, so the two do not start the host together.
                 this.Invoke(new Action(() =>
                 {
                     iStart_Click(this, EventArgs.Empty);
                 }));
             }
+            checkServerState();
         }
 
         private void timerStatus_Tick(object sender, EventArgs e)
@@ -72,8 +73,9 @@ namespace TaldaLor.CityInterfaceAgent
         /// </summary>
         private void onCheckServerState(object state)
         {
-            // This timer has already fired; the next one is created at the end of this method.
-            _timerCheckState.Dispose();
+            // This timer has already fired; the next one is created at the end of this method. The
+            // first one can fire before checkServerState has stored it.
+            _timerCheckState?.Dispose();
 
             try
             {
@@ -89,13 +91,14 @@ namespace TaldaLor.CityInterfaceAgent
                         onServerStarted();
                         watcher_Register();
                         // Welcome and StartFunction are remote calls, so they are sent off the
-                        // polling thread. Errors are discarded, including when _watcherClient is
-                        // null because Subscribe failed.
+                        // polling thread. Errors are discarded; StartFunction is sent even when
+                        // Welcome fails or _watcherClient is null because Subscribe failed.
                         Task.Factory.StartNew(() =>
                          {
                              try
                              {
-                                 _watcherClient.Welcome(Process.GetCurrentProcess().Id);
+                                 try { _watcherClient.Welcome(Process.GetCurrentProcess().Id); }
+                                 catch { }
                                  _agentHostClient.StartFunction();
                              }
                              catch
@@ -115,6 +118,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     onServerStoped();
                 }
+                if (_agentHostClient != null)
+                    _agentHostClient.Abort();
                 _agentHostClient = null;
             }
 
@@ -186,6 +191,7 @@ namespace TaldaLor.CityInterfaceAgent
             }
             catch
             {
+                _watcherClient = null;
             }
         }
 
@@ -300,7 +306,8 @@ namespace TaldaLor.CityInterfaceAgent
                  {
                      try
                      {
-                         _watcherClient.Welcome(Process.GetCurrentProcess().Id);
+                         try { _watcherClient.Welcome(Process.GetCurrentProcess().Id); }
+                         catch { }
                          _agentHostClient.StartFunction();
                      }
                      catch
@@ -366,31 +373,33 @@ namespace TaldaLor.CityInterfaceAgent
 
         private void iFilePreviewConfig_Click(object sender, EventArgs e)
         {
-            FormFilePreviewConfig form = new FormFilePreviewConfig();
-            if (form.ShowDialog(this) == DialogResult.OK)
+            using (FormFilePreviewConfig form = new FormFilePreviewConfig())
             {
-                // Saved settings take effect only after the service restarts, so a restart is
-                // offered while it runs.
-                if (_isServerRunning) iRestart_Click(this, EventArgs.Empty);
+                if (form.ShowDialog(this) == DialogResult.OK)
+                {
+                    // Saved settings take effect only after the service restarts, so a restart is
+                    // offered while it runs.
+                    if (_isServerRunning) iRestart_Click(this, EventArgs.Empty);
+                }
             }
         }
 
         private void iFilePreviewLog_Click(object sender, EventArgs e)
         {
-            FormFilePreviewLog form = new FormFilePreviewLog();
-            form.ShowDialog(this);
+            using (FormFilePreviewLog form = new FormFilePreviewLog())
+                form.ShowDialog(this);
         }
 
         private void iTimerRequestConfig_Click(object sender, EventArgs e)
         {
-            FormTimerRequestConfig form = new FormTimerRequestConfig();
-            form.ShowDialog(this);
+            using (FormTimerRequestConfig form = new FormTimerRequestConfig())
+                form.ShowDialog(this);
         }
 
         private void iTimerRequestLog_Click(object sender, EventArgs e)
         {
-            FormTimerRequestLog form = new FormTimerRequestLog();
-            form.ShowDialog(this);
+            using (FormTimerRequestLog form = new FormTimerRequestLog())
+                form.ShowDialog(this);
         }
 
         /// <summary>

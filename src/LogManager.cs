@@ -68,8 +68,8 @@ namespace TaldaLor.CityInterfaceAgent
                 return;
 
             // CompleteAdding lets the consumer write the rows still queued and then leave its
-            // loop, and WaitOne blocks until it has. Append after this throws
-            // InvalidOperationException, since _avalible stays true.
+            // loop, and WaitOne blocks until it has. Append after this is a no-op.
+            _avalible = false;
             loggerQueue.CompleteAdding();
             dequeueAsyncResult.AsyncWaitHandle.WaitOne();
         }
@@ -212,9 +212,7 @@ namespace TaldaLor.CityInterfaceAgent
                                     command.Parameters.AddWithValue("@主机名称", row.HostName);
                                     command.Parameters.AddWithValue("@请求指令", row.RequestCode ?? "");
                                     command.Parameters.AddWithValue("@请求数据", row.Data ?? "");
-                                    // The cast to short wraps values outside its range, so 40000
-                                    // is stored as -25536.
-                                    command.Parameters.AddWithValue("@处理线程", (short)row.SessionId);
+                                    command.Parameters.AddWithValue("@处理线程", row.SessionId);
                                     command.Parameters.AddWithValue("@返回结果", row.ProcessResult ?? "");
                                     command.Parameters.AddWithValue("@返回字节", row.ResponseLength);
                                     command.Parameters.AddWithValue("@接收耗时", row.RecieveCost);

@@ -15,10 +15,10 @@ namespace TaldaLor.CityInterfaceAgent
     public partial class MicroServiceForm : Form
     {
         /// <summary>
-        /// A single WebClient serves both the background refresh tasks and the command handlers on
-        /// the UI thread, so every request in this form goes through this one instance.
+        /// Each request in this form gets a WebClient of its own, since one WebClient takes no
+        /// second request while the background refresh tasks or the command handlers run one.
         /// </summary>
-        WebClient wc = new WebClient() { Encoding=Encoding.UTF8};
+        WebClient wc { get { return new WebClient() { Encoding = Encoding.UTF8 }; } }
         string host;
         /// <summary>
         /// This is the end of the fast-polling window. The tick handler keeps the timer at 5
@@ -125,8 +125,8 @@ namespace TaldaLor.CityInterfaceAgent
             try
             {
                 // The selected site is captured here. The background task and refreshSlaveControl
-                // then use the site that was selected when the load started, even if the selection
-                // changes before the reply arrives.
+                // then use the site that was selected when the load started; a reply that arrives
+                // after the selection changed is dropped.
                 SiteBean siteBean = this.siteBean;
                 if (siteBean == null) return;
                 linkLabelPath.Text = siteBean.path;
@@ -169,6 +169,7 @@ namespace TaldaLor.CityInterfaceAgent
         /// </summary>
         private void refreshSlaveControl(SiteBean siteBean, ResultData<ServiceBean> data)
         {
+            if (siteBean != this.siteBean) return;
             //对于data==null这种情况无法区分到底是网络状态问题还是没有物理节点问题。因此全部的OnceAll操作前都必须加上运行状态的判断。
             if (data == null || data.dataList == null || data.dataList.Count == 0)
             {
@@ -217,26 +218,28 @@ namespace TaldaLor.CityInterfaceAgent
                 var siteName = siteBean.name;
                 // Web-server applications are looked up by exact site name. If no site has that
                 // name, only the controller's services are listed.
-                var serverManager = new Microsoft.Web.Administration.ServerManager();
-                var site = serverManager.Sites.FirstOrDefault(s => s.Name == siteName);
-                if (site != null)
+                using (var serverManager = new Microsoft.Web.Administration.ServerManager())
                 {
-                    foreach (var x in site.Applications)
+                    var site = serverManager.Sites.FirstOrDefault(s => s.Name == siteName);
+                    if (site != null)
                     {
-                        // These rows have no Tag. Because of that, selectedService returns null
-                        // for them, the right-click menu does not open, and the per-service
-                        // commands skip them.
-                        ListViewItem lvi = listViewPlan.Items.Add(x.Path); 
-                        // Only the first binding of the site is shown, and it is shown in the port
-                        // column for every application row.
-                        lvi.SubItems.Add(site.Bindings[0].BindingInformation);
-                        lvi.SubItems.Add("-");
-                        lvi.SubItems.Add("-");
-                        lvi.SubItems.Add("-");
-                        lvi.SubItems.Add("-");
-                        lvi.SubItems.Add("-");
-                        lvi.Group = listViewPlan.Groups["iisGroup"];
-                        lvi.ForeColor = Color.FromKnownColor(KnownColor.GrayText);
+                        foreach (var x in site.Applications)
+                        {
+                            // These rows have no Tag. Because of that, selectedService returns null
+                            // for them, the right-click menu does not open, and the per-service
+                            // commands skip them.
+                            ListViewItem lvi = listViewPlan.Items.Add(x.Path); 
+                            // Only the first binding of the site is shown, and it is shown in the port
+                            // column for every application row.
+                            lvi.SubItems.Add(site.Bindings[0].BindingInformation);
+                            lvi.SubItems.Add("-");
+                            lvi.SubItems.Add("-");
+                            lvi.SubItems.Add("-");
+                            lvi.SubItems.Add("-");
+                            lvi.SubItems.Add("-");
+                            lvi.Group = listViewPlan.Groups["iisGroup"];
+                            lvi.ForeColor = Color.FromKnownColor(KnownColor.GrayText);
+                        }
                     }
                 }
                 listViewPlan.EndUpdate();

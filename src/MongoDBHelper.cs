@@ -21,7 +21,7 @@ namespace TaldaLor.CityInterfaceAgent
 
         /// <summary>
         /// Creates one shared helper on first use, locking only while it is still null. That
-        /// instance comes from the parameterless constructor, so it opens no database.
+        /// instance comes from the parameterless constructor, which opens the configured backup share.
         /// </summary>
         public static MongoDBHelper Instance
         {
@@ -43,6 +43,7 @@ namespace TaldaLor.CityInterfaceAgent
 
 
         private MongoDBHelper()
+            : this(FilePreviewConfig.GetValue("ImageCompressBackupStyle") == "跨机共享" ? FilePreviewConfig.GetValue("ImageCompressBackupDisk") : null)
         {
         }
 
@@ -290,8 +291,7 @@ namespace TaldaLor.CityInterfaceAgent
                 }
                 if (!flag) continue;
                 singleFile.fileID = f.Id.ToString();
-                // int.Parse throws OverflowException for lengths over int.MaxValue.
-                singleFile.fileLength = int.Parse(f.Length.ToString());
+                singleFile.fileLength = long.Parse(f.Length.ToString());
                 singleFile.filemd5 = f.MD5.ToString();
                 singleFile.chunkSize = int.Parse(f.ChunkSize.ToString());
 
@@ -374,7 +374,7 @@ namespace TaldaLor.CityInterfaceAgent
                     // the null folderFullName concatenates as empty, so "\x.txt" matches.
                     if (newFile.fileName != fileFolders.folderFullName + "\\" + newFile.fileShortName) continue;
 
-                    newFile.fileLength = int.Parse(singleFile.Length.ToString());
+                    newFile.fileLength = long.Parse(singleFile.Length.ToString());
                     newFile.filemd5 = singleFile.MD5.ToString();
                     newFile.chunkSize = int.Parse(singleFile.ChunkSize.ToString());
                     newFile.uploadTime = singleFile.UploadDate.ToString();
@@ -480,6 +480,8 @@ namespace TaldaLor.CityInterfaceAgent
             var downFile = rootDir + "\\" + arr[arr.Length - 1];
 
             var file = repository.GetGridFS(MongoGridFSSettings.Defaults).FindOne(Query.EQ("filename", fileFullName));
+            if (file == null)
+                throw new FileNotFoundException("文件不存在：" + fileFullName);
             using (MongoGridFSStream source = file.OpenRead())
             {
                 // The whole file is held in memory and read with a single Read call.
@@ -487,10 +489,11 @@ namespace TaldaLor.CityInterfaceAgent
                 source.Read(buffer1, 0, (int)source.Length);
                 try
                 {
-                    FileStream fs = new FileStream(downFile, FileMode.Create);
-                    fs.Seek(0, SeekOrigin.Begin);
-                    fs.Write(buffer1, 0, buffer1.Length);
-                    fs.Close();
+                    using (FileStream fs = new FileStream(downFile, FileMode.Create))
+                    {
+                        fs.Seek(0, SeekOrigin.Begin);
+                        fs.Write(buffer1, 0, buffer1.Length);
+                    }
                 }
                 catch (Exception ex)
                 {

@@ -12,7 +12,7 @@ namespace TaldaLor.CityInterfaceAgent
         public string fileShortName;
         public string fileType;
         public string fileSize;
-        public int fileLength;
+        public long fileLength;
         public string filemd5;
         public int chunkSize;
         public string uploadTime;

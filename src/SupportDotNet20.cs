@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 
 namespace TaldaLor.CityInterfaceAgent
 {
@@ -27,7 +28,10 @@ namespace TaldaLor.CityInterfaceAgent
             }
 
             var args = Environment.GetCommandLineArgs();
-            Process.Start(args[0], String.Join(" ", args, 1, args.Length - 1));//重启自身并附加命令行参数
+            // Each argument is quoted, with the backslashes before a quote or the end doubled, so it
+            // arrives as it was given.
+            var quoted = args.Skip(1).Select(a => "\"" + Regex.Replace(Regex.Replace(a, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"");
+            Process.Start(args[0], String.Join(" ", quoted));//重启自身并附加命令行参数
             return true;
         }
     }

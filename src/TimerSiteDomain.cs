@@ -93,7 +93,11 @@ namespace TaldaLor.CityInterfaceAgent
         {
             if (_siteDomain != null)
                 AppDomain.Unload(_siteDomain);
+            if (_fileWatcher != null)
+                _fileWatcher.Dispose();
 
+            _siteDomain = null;
+            _fileWatcher = null;
             _remote = null;
         }
 

@@ -57,6 +57,13 @@ namespace TaldaLor.CityInterfaceAgent
             // lost. Start must have run first, or dequeueAsyncResult is still null.
             traceQueue.CompleteAdding();
             dequeueAsyncResult.AsyncWaitHandle.WaitOne();
+            // The log file is closed; a later WriteLogFile opens it again.
+            lock (fileLock)
+            {
+                if (logFileWriter != null)
+                    logFileWriter.Dispose();
+                logFileWriter = null;
+            }
         }
 
         /// <summary>
@@ -205,12 +212,13 @@ namespace TaldaLor.CityInterfaceAgent
         public static void EnqueueTrace(TraceItem item)
         {
             // 停止跟踪时队列自动删除
-            if (!Enabled || traceQueue == null)
+            var queue = traceQueue;
+            if (!Enabled || queue == null)
                 return;
 
             // Add throws once CompleteAdding has been called, so messages sent during or after
             // Stop are dropped instead of throwing into the caller.
-            if (traceQueue.IsAddingCompleted)
+            if (queue.IsAddingCompleted)
                 return;
 
             // 默认为系统消息
@@ -218,8 +226,9 @@ namespace TaldaLor.CityInterfaceAgent
                 item.Category = "系统";
 
             // BlockingCollection is unbounded here, so Add never blocks. If the consumer is slow,
-            // memory grows instead.
-            traceQueue.Add(item);
+            // memory grows instead. Stop may complete or dispose the queue after the checks above.
+            try { queue.Add(item); }
+            catch (InvalidOperationException) { }
         }
 
         /// <summary>

@@ -46,11 +46,11 @@ namespace PopupControl
                     {
                         if (!_control.IsHandleCreated)
                             _control.CreateControl();
-                        _control.BackColor = Color.Transparent;
                         _control.TextChanged += (sender, e) =>
                         {
                             this.Text = _control.Text;
                         };
+                        _control.BackColor = Color.Transparent;
                     }
                     catch { }
                 }
@@ -72,6 +72,7 @@ namespace PopupControl
             }
             set
             {
+                if (value == DroppedDown) return;
                 if (DroppedDown)
                 {
                     HideDropDown();
@@ -129,6 +130,8 @@ namespace PopupControl
                 {
                     this.BeginInvoke(new MethodInvoker(ShowDropDown));
                 }
+                else
+                    base.WndProc(ref m);
             }
             else
             {

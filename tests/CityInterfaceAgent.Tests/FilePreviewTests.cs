@@ -1,8 +1,12 @@
 using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace TaldaLor.CityInterfaceAgent.Tests
@@ -101,6 +105,27 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             var ex = Assert.ThrowsAny<Exception>(() => host.GetPreview(badPdf, badPdf + ".swf", 20000));
             Assert.Contains("pdf2swf 返回 1", ex.Message);
             Assert.Equal(("异常", ex.Message), (LogOf(badPdf).Status, LogOf(badPdf).Exception));
+        }
+
+        // The log viewer lists a logged conversion, and each refresh closes the connection it opened.
+        [Fact]
+        public void LogViewerListsRowsAndClosesItsConnections()
+        {
+            var id = FilePreviewLogManager.Append(new FilePreviewLog { Time = DateTime.Now, Type = "Word", SourceFile = Path.Combine(_dir, "v.docx"), PreviewFile = "v.pdf", Status = "成功" });
+            long open = SQLiteConnection.OpenCount - SQLiteConnection.CloseCount;
+            using (var form = new FormFilePreviewLog())
+            {
+                form.Show();
+                var list = (ListView)typeof(FormFilePreviewLog).GetField("listViewLog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                for (int i = 0; i < 100 && !(list.Tag is List<int>); i++) { Application.DoEvents(); Thread.Sleep(20); }
+                Assert.Contains((int)id, (List<int>)list.Tag);
+                list.Tag = null;
+                typeof(FormFilePreviewLog).GetMethod("OnRefresh", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+                for (int i = 0; i < 100 && !(list.Tag is List<int>); i++) { Application.DoEvents(); Thread.Sleep(20); }
+                Assert.Contains((int)id, (List<int>)list.Tag);
+                form.Close();
+            }
+            Assert.Equal(open, SQLiteConnection.OpenCount - SQLiteConnection.CloseCount);
         }
 
         // The watching job in both modes: a folder keeps one Preview folder (Preview/x/a.docx.pdf

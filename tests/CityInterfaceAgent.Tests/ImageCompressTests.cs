@@ -2,7 +2,10 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
 
@@ -83,6 +86,35 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             Assert.True(queued);
         }
 
+        // The settings dialog saves 不压缩 as -1 and keeps a share's address in the share box.
+        [Fact]
+        public void SettingsDialogSavesNoCompressionAndTheShare()
+        {
+            FilePreviewConfig.SetValue("ImageCompressBackupStyle", "跨机共享");
+            FilePreviewConfig.SetValue("ImageCompressBackupDisk", "localhost:27917");
+            bool refused = false;
+            using (var form = new FormImageCompressConfig())
+            using (var answerer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                answerer.Tick += (s, e) =>
+                {
+                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        refused = true;
+                        box.DialogResult = DialogResult.OK;
+                    }
+                };
+                answerer.Start();
+                form.Show();
+                var size = (ComboBox)typeof(FormImageCompressConfig).GetField("cmbSize", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                size.SelectedItem = "不压缩";
+                typeof(FormImageCompressConfig).GetMethod("iOK_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+            }
+            Assert.False(refused);
+            Assert.Equal("-1", FilePreviewConfig.GetValue("ImageCompressSize"));
+            Assert.Equal("localhost:27917", FilePreviewConfig.GetValue("ImageCompressBackupDisk"));
+        }
+
         [Fact]
         public void SkipsUncompressedSizeNarrowImagesAndBackupFiles()
         {
@@ -132,9 +164,17 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             Assert.Equal(480, Width(file));
             string full = Path.GetFullPath(file);
             string remote = "\\" + full.Substring(Path.GetPathRoot(full).Length).Replace('/', '\\');
-            var stored = new MongoDBHelper("localhost:27917").FindOne(remote);
+            // The shared helper opens the configured share.
+            var stored = MongoDBHelper.Instance.FindOne(remote);
             Assert.NotNull(stored);
             Assert.Equal(length, stored.Length);
+
+            // The listing takes a file over 2 GB (the stand-in keeps its length in the info file's third line).
+            string info = Directory.GetFiles(Path.Combine(dir, "mongo", "localhost_27917"), "*", SearchOption.AllDirectories).Single(p => Path.GetFileName(Path.GetDirectoryName(p)) == "fs.files");
+            var lines = File.ReadAllLines(info);
+            lines[2] = "3000000000";
+            File.WriteAllLines(info, lines);
+            Assert.Equal(3000000000L, new MongoDBHelper("localhost:27917").GetMongoFilesList(null, null, null, null, out _, out _, out _).Single().fileLength);
         }
     }
 }

@@ -120,6 +120,21 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             }
         }
 
+        // A refresh still waiting for its answer does not stop the next request.
+        [Fact]
+        public void SlowRefreshDoesNotStopTheNextRequest()
+        {
+            using (var server = new TimerRequestTests.Server())
+            using (var form = new MicroServiceForm(server.Url("slow")))
+            {
+                form.Show();
+                var tree = Field<TreeView>(form, "treeViewSites");
+                tree.Nodes.Add("a").Tag = new SiteBean { name = "a" };
+                tree.SelectedNode = tree.Nodes[0];
+                WaitFor(() => server.Hits.Any(h => h.StartsWith("GET /slow/serverStatus?name=a ")));
+            }
+        }
+
         [Theory]
         [InlineData("normal", "运行中", "运行中")]
         [InlineData("error", "已停止", "已禁用")]
@@ -131,6 +146,7 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 var tree = Field<TreeView>(form, "treeViewSites");
                 var site = new SiteBean { name = "NoSuchIisSite", gatewayPort = 1 };
                 tree.SelectedNode = tree.Nodes.Add(site.name);
+                tree.SelectedNode.Tag = site;
                 var data = new ResultData<ServiceBean>();
                 data.dataList.AddRange(states.Select((s, i) => new ServiceBean { name = "s" + i, port = i + 1, state = s }));
                 Call(form, "refreshSlaveControl", site, data);

@@ -146,6 +146,26 @@ namespace TaldaLor.CityInterfaceAgent.Tests
             Assert.ThrowsAny<Exception>(() => new AgentHostClient().TestAlive());
         }
 
+        // The first run writes its .config and restarts itself with the arguments it was given, spaces included.
+        [Fact]
+        public void FirstRunRestartsWithItsArguments()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(_temp, "first")).FullName;
+            foreach (var file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory))
+                if (!file.EndsWith(".config")) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+            var exe = Path.Combine(folder, "CityInterfaceAgent.exe");
+            using (var victim = Process.Start(new ProcessStartInfo("sleep", "60") { UseShellExecute = false }))
+            using (var first = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" \"/kill {victim.Id}\"") { UseShellExecute = false }))
+            {
+                Assert.True(first.WaitForExit(20000));
+                Assert.True(File.Exists(exe + ".config"));
+                // The restarted process gets "/kill <id>" as one argument and ends the victim.
+                bool killed = victim.WaitForExit(20000);
+                if (!killed) victim.Kill();
+                Assert.True(killed);
+            }
+        }
+
         class FakeCallback : IWatcherCallback, ICommunicationObject
         {
             public CommunicationState State { get; set; } = CommunicationState.Opened;

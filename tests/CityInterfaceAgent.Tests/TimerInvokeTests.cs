@@ -61,6 +61,7 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 TimerInvokeMamanger.Start();
                 Until(() => mine() != null, "site domain made");
                 TimerSiteDomain domain = mine();
+                var appDomain = (AppDomain)typeof(TimerSiteDomain).GetField("_siteDomain", Private).GetValue(domain);
                 Assert.False(domain.IsRunning);
                 Assert.False(File.Exists(Path.Combine(bin, "CityInterfaceAgent.dll")));
                 Assert.True(TimerInvokeMamanger.Stop(5000));
@@ -85,8 +86,9 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 kick.Set();
                 Until(() => mine() == null, "removed site dropped");
                 Assert.False(domain.IsRunning);
-                var appDomain = (AppDomain)typeof(TimerSiteDomain).GetField("_siteDomain", Private).GetValue(domain);
                 Assert.Throws<AppDomainUnloadedException>(() => appDomain.FriendlyName);
+                // Disposing a site already unloaded does not unload its domain again.
+                domain.Dispose();
                 Assert.True(TimerInvokeMamanger.Stop(5000));
             }
             finally

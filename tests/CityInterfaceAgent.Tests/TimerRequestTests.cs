@@ -30,10 +30,10 @@ namespace TaldaLor.CityInterfaceAgent.Tests
         }
 
         /// <summary>
-        /// A loopback HTTP server on a free port in 20000..29999: "/slow" answers after 600 ms, every
+        /// A loopback HTTP server on a free port in 20000..29999: "/slow..." answers after 600 ms, every
         /// answer is "answer-N", and each request's method, path, body and headers are recorded.
         /// </summary>
-        sealed class Server : IDisposable
+        internal sealed class Server : IDisposable
         {
             public readonly HttpListener Listener = new HttpListener();
             public readonly int Port;
@@ -75,7 +75,7 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                         var request = context.Request;
                         string body = new StreamReader(request.InputStream).ReadToEnd();
                         Hits.Enqueue(string.Format("{0} {1} [{2}] {3} {4}", request.HttpMethod, request.Url.PathAndQuery, body, request.Headers["X-Token"], request.UrlReferrer));
-                        if (request.Url.AbsolutePath == "/slow") Thread.Sleep(600);
+                        if (request.Url.AbsolutePath.StartsWith("/slow")) Thread.Sleep(600);
                         var data = Encoding.UTF8.GetBytes("answer-" + Interlocked.Increment(ref _count));
                         try
                         {
@@ -119,6 +119,12 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                 Assert.Equal("每月的 (1 日, 最后一天) (08:30, 20:30)", back.GetPlanDescription());
                 Assert.Equal(new DateTime(start.Year, start.Month, DateTime.DaysInMonth(start.Year, start.Month), 8, 30, 0), back.GetNextTime(new DateTime(start.Year, start.Month, 2)));
                 Assert.True(back.UsePostState && back.MillisecondsTimeout == 45000 && back.CustomHeader == "X-Token: abc" && back.EndAt == start.AddYears(1));
+            }
+            // The month picker takes months before it has a window.
+            using (var months = new ControlTimerRequestSelectMonth())
+            {
+                months.SelectedMonths = new[] { 2, 11 };
+                Assert.Equal("2月, 11月", months.Text);
             }
             // An empty name or URL is refused with the error marks.
             using (var form = new FormTimerRequestItem(null))
@@ -164,6 +170,31 @@ namespace TaldaLor.CityInterfaceAgent.Tests
                     if (oldStored == null) key.DeleteValue(TimerRequestConfig.ValueName, false);
                     else key.SetValue(TimerRequestConfig.ValueName, oldStored);
                 }
+            }
+        }
+
+        // The schedule pickers' drop-down box: it follows its control's text, and DroppedDown takes the value set.
+        [Fact]
+        public void PopupComboBoxFollowsItsControl()
+        {
+            using (var form = new Form())
+            using (var combo = new PopupControl.PopupComboBox())
+            {
+                // A TextBox refuses a transparent back colour.
+                var box = new TextBox();
+                combo.DropDownControl = box;
+                box.Text = "1 月";
+                Assert.Equal("1 月", combo.Text);
+                form.Controls.Add(combo);
+                form.Show();
+                // A request within 0.1 s of the last close is ignored.
+                Thread.Sleep(150);
+                combo.DroppedDown = true;
+                combo.DroppedDown = true;
+                Assert.True(combo.DroppedDown);
+                combo.DroppedDown = false;
+                combo.DroppedDown = false;
+                Assert.False(combo.DroppedDown);
             }
         }
 
