@@ -118,8 +118,9 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     onServerStoped();
                 }
-                if (_agentHostClient != null)
-                    _agentHostClient.Abort();
+                // Abort throws when the channel never opened (Mono then tries to connect again).
+                try { if (_agentHostClient != null) _agentHostClient.Abort(); }
+                catch { }
                 _agentHostClient = null;
             }
 
