@@ -43,6 +43,8 @@ namespace TaldaLor.CityInterfaceAgent.Tests
 
         public void Dispose()
         {
+            // Answers still on their way reach the UI thread, so no refresh task is left waiting on a closed window.
+            for (int i = 0; i < 50; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
             answerer.Dispose();
             if (!agent.HasExited) agent.Kill();
             agent.WaitForExit();
