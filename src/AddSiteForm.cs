@@ -24,7 +24,7 @@ namespace TaldaLor.CityInterfaceAgent
             {
                 // 同名的 IIS 站点可直接选取
                 var serverManager = new ServerManager();
-                this.comboSiteName.Items.AddRange(serverManager.Sites.Select(s => (object)s.Name).ToArray());
+                this.comboSiteName.Items.AddRange(serverManager.Sites.Select(s => s.Name).ToArray());
             }
             catch (Exception ea)
             {

@@ -16,7 +16,7 @@ namespace TaldaLor.CityInterfaceAgent
         public bool Equals(SiteInfo other)
         {
             if ((object)this == (object)other) return true;
-            if (other == (SiteInfo)null) return false;
+            if (other == null) return false;
             if (this.ID != other.ID) return false;
             if (this.Bindings != other.Bindings) return false;
             if (this.Https != other.Https) return false;

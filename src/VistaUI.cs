@@ -12,8 +12,7 @@ namespace TaldaLor.CityInterfaceAgent
 
         public static void SetVistaTheme(Control control)
         {
-            IntPtr ptr = control.Handle;
-            SetWindowTheme(ptr, "Explorer", null);
+            SetWindowTheme(control.Handle, "Explorer", null);
         }
 
         public static void SetDoubleBuffered(Control control)

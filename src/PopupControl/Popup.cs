@@ -38,8 +38,7 @@ namespace PopupControl
         /// </summary>
         public void Show(Control control)
         {
-            var width = Math.Max(control.Width, _content.Width);
-            _content.Width = width;
+            _content.Width = Math.Max(control.Width, _content.Width);
             _host.Size = _content.Size;
             this.Size = new Size(_content.Width + 2, _content.Height + 2);
             Show(control, new Point(0, control.Height));
