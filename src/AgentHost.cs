@@ -143,8 +143,8 @@ namespace TaldaLor.CityInterfaceAgent
         {
             _subscribers.ToList().ForEach(pair =>
                 {
-                    var o = (pair.Value.Callback as ICommunicationObject);
-                    if (o.State == CommunicationState.Opened)
+                    var channel = (pair.Value.Callback as ICommunicationObject);
+                    if (channel.State == CommunicationState.Opened)
                     {
                         try
                         {

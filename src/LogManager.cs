@@ -25,16 +25,16 @@ namespace TaldaLor.CityInterfaceAgent
             // The folder sits beside the executable. Creation errors are ignored here and surface
             // when Start opens the database.
             string applicationPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            string databasePath = Path.Combine(applicationPath, "CityInterfaceAgent_Log");
+            string logFolder = Path.Combine(applicationPath, "CityInterfaceAgent_Log");
 
             try
             {
-                if (!Directory.Exists(databasePath))
-                    Directory.CreateDirectory(databasePath);
+                if (!Directory.Exists(logFolder))
+                    Directory.CreateDirectory(logFolder);
             }
             catch { }
 
-            _dbPath = Path.Combine(databasePath, "Log.db");
+            _dbPath = Path.Combine(logFolder, "Log.db");
         }
         #endregion
 

@@ -213,7 +213,7 @@ namespace TaldaLor.CityInterfaceAgent
         /// <returns></returns>
         public MongoGridFSFileInfo FindOne(string remoteFileName)
         {
-            //这里返回一个文件信息（没有用IQueryable参考NoSqlDBGridFS大容量存储技术，只能有这一种办法获得文件流了
+            //这里返回一个文件信息（没有用IQueryable参考MongoDB GridFS大容量存储技术，只能有这一种办法获得文件流了
             return this.GridFS.FindOne(remoteFileName);
         }
         /// <summary>
@@ -271,14 +271,14 @@ namespace TaldaLor.CityInterfaceAgent
                 // bounds therefore compare whole days and are inclusive, so a file uploaded late
                 // on the timeTo day still passes.
                 var snTime = singleFile.uploadTime.Split(new char[] { ' ' })[0];
-                bool flag = true;
+                bool inTimeRange = true;
                 DateTime ctime = Convert.ToDateTime(snTime);
                 if (!string.IsNullOrEmpty(timeFrom))
                 {
                     DateTime ctimeFrom = Convert.ToDateTime(timeFrom);
                     if (DateTime.Compare(ctime, ctimeFrom) < 0)
                     {
-                        flag = false;
+                        inTimeRange = false;
                     }
                 }
                 if (!string.IsNullOrEmpty(timeTo))
@@ -286,10 +286,10 @@ namespace TaldaLor.CityInterfaceAgent
                     DateTime ctimeTo = Convert.ToDateTime(timeTo);
                     if (DateTime.Compare(ctimeTo, ctime) < 0)
                     {
-                        flag = false;
+                        inTimeRange = false;
                     }
                 }
-                if (!flag) continue;
+                if (!inTimeRange) continue;
                 singleFile.fileID = f.Id.ToString();
                 singleFile.fileLength = long.Parse(f.Length.ToString());
                 singleFile.filemd5 = f.MD5.ToString();
@@ -338,7 +338,7 @@ namespace TaldaLor.CityInterfaceAgent
             var moFiles = repository.GetGridFS(MongoGridFSSettings.Defaults).FindAll();
             foreach (var singleFile in moFiles)
             {
-                bool flag = true;
+                bool inTimeRange = true;
                 DateTime ctime = Convert.ToDateTime(singleFile.UploadDate.ToString().Split(new char[] { ' ' })[0]);
 
                 if (!string.IsNullOrEmpty(timeFrom))
@@ -346,7 +346,7 @@ namespace TaldaLor.CityInterfaceAgent
                     DateTime ctimeFrom = Convert.ToDateTime(timeFrom);
                     if (DateTime.Compare(ctime, ctimeFrom) < 0)
                     {
-                        flag = false;
+                        inTimeRange = false;
                     }
                 }
                 if (!string.IsNullOrEmpty(timeTo))
@@ -354,10 +354,10 @@ namespace TaldaLor.CityInterfaceAgent
                     DateTime ctimeTo = Convert.ToDateTime(timeTo);
                     if (DateTime.Compare(ctimeTo, ctime) < 0)
                     {
-                        flag = false;
+                        inTimeRange = false;
                     }
                 }
-                if (!flag) continue;
+                if (!inTimeRange) continue;
 
                 var routeName = singleFile.Name.ToString();
                 var arr = routeName.Split(new char[] { '\\' });
@@ -420,8 +420,8 @@ namespace TaldaLor.CityInterfaceAgent
         private bool hasFolderByName(List<MongoFileFolders> list, string folderName)
         {
             bool result = false;
-            int iInnx = list.FindIndex(o => o.folderName == folderName);
-            if (iInnx > -1)
+            int index = list.FindIndex(o => o.folderName == folderName);
+            if (index > -1)
             {
                 result = true;
             }
@@ -485,14 +485,14 @@ namespace TaldaLor.CityInterfaceAgent
             using (MongoGridFSStream source = file.OpenRead())
             {
                 // The whole file is held in memory and read with a single Read call.
-                byte[] buffer1 = new byte[source.Length];
-                source.Read(buffer1, 0, (int)source.Length);
+                byte[] buffer = new byte[source.Length];
+                source.Read(buffer, 0, (int)source.Length);
                 try
                 {
                     using (FileStream fs = new FileStream(downFile, FileMode.Create))
                     {
                         fs.Seek(0, SeekOrigin.Begin);
-                        fs.Write(buffer1, 0, buffer1.Length);
+                        fs.Write(buffer, 0, buffer.Length);
                     }
                 }
                 catch (Exception ex)

@@ -42,14 +42,13 @@ namespace TaldaLor.CityInterfaceAgent
                     foreach (SiteInfo siteInfo in currentSiteInfos)
                     {
                         TimerSiteDomain siteDomain = null;
-                        foreach (TimerSiteDomain depInvoke in _siteDomains)
+                        foreach (TimerSiteDomain knownDomain in _siteDomains)
                         {
-                            // Matching uses ==, so it depends on how SiteInfo defines equality. If
-                            // that is reference equality, a fresh enumeration never matches and
-                            // each site domain is rebuilt on every pass.
-                            if (depInvoke.SiteInfo == siteInfo)
+                            // SiteInfo's == compares ID, bindings, Https and virtual path, so a
+                            // fresh enumeration finds the domain of the same site.
+                            if (knownDomain.SiteInfo == siteInfo)
                             {
-                                siteDomain = depInvoke;
+                                siteDomain = knownDomain;
                                 break;
                             }
                         }

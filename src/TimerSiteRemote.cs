@@ -122,15 +122,14 @@ namespace TaldaLor.CityInterfaceAgent
             {
                 // The SpinWait is reset after every call, so the loop stays busy while work is
                 // due. When nothing fires, SpinOnce backs off and eventually yields.
-                SpinWait sp;
-                sp = new SpinWait();
+                SpinWait sp = new SpinWait();
                 while (_isRunning)
                 {
-                    foreach (TimerCallMethod methodInfo in _methods)
+                    foreach (TimerCallMethod tcm in _methods)
                     {
-                        if (NeedInvoke(methodInfo))
+                        if (NeedInvoke(tcm))
                         {
-                            Invoke(methodInfo);
+                            Invoke(tcm);
                             sp.Reset();
                         }
                     }
@@ -153,9 +152,9 @@ namespace TaldaLor.CityInterfaceAgent
         /// </summary>
         private object GetObject(Type type)
         {
-            object objt = null;
-            if (_objects.TryGetValue(type, out objt))
-                return objt;
+            object instance = null;
+            if (_objects.TryGetValue(type, out instance))
+                return instance;
 
             return Activator.CreateInstance(type);
         }
@@ -193,7 +192,7 @@ namespace TaldaLor.CityInterfaceAgent
 
         private void Invoke(TimerCallMethod tcm)
         {
-            object obj = GetObject(tcm.Type);
+            object instance = GetObject(tcm.Type);
 
             object lastResult = null;
             // Without reentry, the previous run's result is passed as the single argument, so
@@ -214,7 +213,7 @@ namespace TaldaLor.CityInterfaceAgent
             {
                 try
                 {
-                    tcs.Result = tcm.MethodInfo.Invoke(obj, new object[] { lastResult });
+                    tcs.Result = tcm.MethodInfo.Invoke(instance, new object[] { lastResult });
                 }
                 catch (Exception ex)
                 {

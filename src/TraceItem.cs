@@ -4,7 +4,7 @@ using System.Collections.Concurrent;
 namespace TaldaLor.CityInterfaceAgent
 {
     /// <summary>
-    /// Entry for TraceManager.WriteLogFile. The callers shown set Time, Level and Message only.
+    /// One trace line, written by TraceManager.WriteLogFile and pushed to subscribers.
     /// </summary>
     [Serializable]
     public class TraceItem

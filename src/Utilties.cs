@@ -73,15 +73,15 @@ namespace TaldaLor.CityInterfaceAgent
                                         bindings = (bindings as Array).GetValue(0);
                                 }
 
-                                string s1 = Convert.ToString(bindings);
-                                if (!s1.EndsWith(":"))
-                                    s1 = s1.Substring(s1.LastIndexOf(':') + 1);
+                                string binding = Convert.ToString(bindings);
+                                if (!binding.EndsWith(":"))
+                                    binding = binding.Substring(binding.LastIndexOf(':') + 1);
 
                                 SiteInfo info = new SiteInfo
                                 {
                                     ID = Convert.ToInt32(site.Name),
                                     Name = Convert.ToString(site.Properties["ServerComment"].Value),
-                                    Bindings = s1,
+                                    Bindings = binding,
                                     Https = https,
                                     State = Convert.ToInt32(site.Properties["ServerState"].Value),
                                     VirtualPath = wvd.VirtualPath.Replace(siteRoot.Path, "").TrimStart('/'),
