@@ -80,30 +80,30 @@ namespace TaldaLor.CityInterfaceAgent
 					joins.Add(bufFile);
 			}
 			//排除不需要预览侦测的站点目录
-			List<string> excepts = new List<string>();
-			// Despite its name, excepts collects the folders that are kept, meaning those not
+			List<string> watchFolders = new List<string>();
+			// watchFolders collects the folders that are kept, meaning those not
 			// excluded by configuration.
 			foreach (string folder in joins.Concat(FilePreviewConfig.IncludeFolders))
 			{
 				if (FilePreviewConfig.IsFolderExcluded(folder))
 					continue;
-				excepts.Add(folder);
+				watchFolders.Add(folder);
 			}
 			//停止不再需要侦测的站点目录
-			foreach (FilePreviewWatcher fwp in _watchers.ToArray())
+			foreach (FilePreviewWatcher fpw in _watchers.ToArray())
 			{
 				// The removal pass compares paths case-insensitively.
-				if (excepts.Any((s) => string.Compare(s, fwp.WatchPath, true) == 0))
+				if (watchFolders.Any((s) => string.Compare(s, fpw.WatchPath, true) == 0))
 					continue;
-				_watchers.Remove(fwp);
-				TraceManager.Info("停止监视文件夹：" + fwp.WatchPath, "预览");
-				fwp.Dispose();
+				_watchers.Remove(fpw);
+				TraceManager.Info("停止监视文件夹：" + fpw.WatchPath, "预览");
+				fpw.Dispose();
 			}
 			//启动需要侦测的站点目录
-			foreach (string folder in excepts)
+			foreach (string folder in watchFolders)
 			{
 				// The addition pass compares paths case-insensitively too.
-				if (_watchers.Any((fwp) => string.Compare(fwp.WatchPath, folder, true) == 0))
+				if (_watchers.Any((fpw) => string.Compare(fpw.WatchPath, folder, true) == 0))
 					continue;
 				_watchers.Add(FilePreviewWatcher.Start(folder));
 				TraceManager.Info("开始监视文件夹：" + folder, "预览");

@@ -126,10 +126,10 @@ namespace TaldaLor.CityInterfaceAgent
                     else
                         cmbLevel.Text = lval;
                 }
-                string s = FilePreviewConfig.GetValue("ImageCompressSize");
-                if (!string.IsNullOrEmpty(s))
+                string size = FilePreviewConfig.GetValue("ImageCompressSize");
+                if (!string.IsNullOrEmpty(size))
                 {
-                    switch (s)
+                    switch (size)
                     {
                         case "320":
                             cmbSize.Text = "低清（320P）"; break;
@@ -140,12 +140,12 @@ namespace TaldaLor.CityInterfaceAgent
                         case "-1":
                             cmbSize.Text = "不压缩"; break;
                         default:
-                            cmbSize.Text = s + "P";
+                            cmbSize.Text = size + "P";
                             break;
                     }
                 }
-                var b = FilePreviewConfig.GetValue("ImageCompressIsBackup");
-                if (string.IsNullOrEmpty(b) || b == "1")
+                var isBackup = FilePreviewConfig.GetValue("ImageCompressIsBackup");
+                if (string.IsNullOrEmpty(isBackup) || isBackup == "1")
                 {
                     chkBackup.Checked = true;
                     //备份位置

@@ -244,10 +244,10 @@ namespace TaldaLor.CityInterfaceAgent
             textBoxTrace.SuspendLayout();
             foreach (TraceText traceText in traceTexts)
             {
-                // The name says lineCount but this is a character count; the box is emptied once
-                // it passes _maxLogLength (1,048,576 characters).
-                int lineCount = textBoxTrace.TextLength;
-                if (lineCount > _maxLogLength) textBoxTrace.Clear();
+                // A character count; the box is emptied once it passes _maxLogLength
+                // (1,048,576 characters).
+                int textLength = textBoxTrace.TextLength;
+                if (textLength > _maxLogLength) textBoxTrace.Clear();
 
                 // Appends at the end so each line keeps its own colour.
                 textBoxTrace.SelectionStart = textBoxTrace.TextLength;

@@ -223,12 +223,12 @@ namespace TaldaLor.CityInterfaceAgent
                     var site = serverManager.Sites.FirstOrDefault(s => s.Name == siteName);
                     if (site != null)
                     {
-                        foreach (var x in site.Applications)
+                        foreach (var app in site.Applications)
                         {
                             // These rows have no Tag. Because of that, selectedService returns null
                             // for them, the right-click menu does not open, and the per-service
                             // commands skip them.
-                            ListViewItem lvi = listViewPlan.Items.Add(x.Path); 
+                            ListViewItem lvi = listViewPlan.Items.Add(app.Path); 
                             // Only the first binding of the site is shown, and it is shown in the port
                             // column for every application row.
                             lvi.SubItems.Add(site.Bindings[0].BindingInformation);
@@ -307,8 +307,8 @@ namespace TaldaLor.CityInterfaceAgent
                 if (!isSure) return;
                 TreeNode node = this.treeViewSites.SelectedNode;
                 SiteBean siteBean = node.Tag as SiteBean;
-                string url1 = host + "/destroyServer?name=" + siteBean.name;
-                string json = wc.DownloadString(url1);
+                string url = host + "/destroyServer?name=" + siteBean.name;
+                string json = wc.DownloadString(url);
                 ResultData<SiteBean> data = JsonConvert.DeserializeObject<ResultData<SiteBean>>(json);
                 // RebindIIS is called only when the controller reports a positive resultCode for
                 // the destroy. The message is shown and the form reloaded in both cases.
@@ -332,8 +332,8 @@ namespace TaldaLor.CityInterfaceAgent
                 if (!isSure) return;
                 TreeNode node = this.treeViewSites.SelectedNode;
                 SiteBean siteBean = node.Tag as SiteBean;
-                string url1 = host + "/restartServer?name=" + siteBean.name;
-                string json = wc.DownloadString(url1);
+                string url = host + "/restartServer?name=" + siteBean.name;
+                string json = wc.DownloadString(url);
                 ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                 afterCommand(data, 150);
             }
@@ -367,8 +367,8 @@ namespace TaldaLor.CityInterfaceAgent
                 if (!isSure) return;
                 TreeNode node = this.treeViewSites.SelectedNode;
                 SiteBean siteBean = node.Tag as SiteBean;
-                string url1 = host + "/startServer?name=" + siteBean.name;
-                string json = wc.DownloadString(url1);
+                string url = host + "/startServer?name=" + siteBean.name;
+                string json = wc.DownloadString(url);
                 ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                 afterCommand(data, 120);
             }
@@ -392,8 +392,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     ServiceBean service = item.Tag as ServiceBean;
                     if (service == null) continue;
-                    string url2 = host + "/stopSingleService?guid=" + service.guid;
-                    string json = wc.DownloadString(url2);
+                    string url = host + "/stopSingleService?guid=" + service.guid;
+                    string json = wc.DownloadString(url);
                     ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                     afterCommand(data, 60);
                 }
@@ -413,8 +413,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     ServiceBean service = item.Tag as ServiceBean;
                     if (service == null) continue;
-                    string url2 = host + "/restartSingleService?guid=" + service.guid;
-                    string json = wc.DownloadString(url2);
+                    string url = host + "/restartSingleService?guid=" + service.guid;
+                    string json = wc.DownloadString(url);
                     ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                     afterCommand(data, 120);
                 }
@@ -433,8 +433,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     ServiceBean service = item.Tag as ServiceBean;
                     if (service == null) continue;
-                    string url2 = host + "/disableSingleService?guid=" + service.guid;
-                    string json = wc.DownloadString(url2);
+                    string url = host + "/disableSingleService?guid=" + service.guid;
+                    string json = wc.DownloadString(url);
                     ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                     afterCommand(data, 60);
                 }
@@ -453,8 +453,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     ServiceBean service = item.Tag as ServiceBean;
                     if (service == null) continue;
-                    string url2 = host + "/enableSingleService?guid=" + service.guid;
-                    string json = wc.DownloadString(url2);
+                    string url = host + "/enableSingleService?guid=" + service.guid;
+                    string json = wc.DownloadString(url);
                     ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                     afterCommand(data, 60);
                 }
@@ -568,8 +568,8 @@ namespace TaldaLor.CityInterfaceAgent
                 {
                     ServiceBean service = item.Tag as ServiceBean;
                     if (service == null) continue;
-                    string url2 = host + "/startSingleService?guid=" + service.guid;
-                    string json = wc.DownloadString(url2);
+                    string url = host + "/startSingleService?guid=" + service.guid;
+                    string json = wc.DownloadString(url);
                     ResultData<ServiceBean> data = JsonConvert.DeserializeObject<ResultData<ServiceBean>>(json);
                     afterCommand(data, 90);
                 }
@@ -647,8 +647,8 @@ namespace TaldaLor.CityInterfaceAgent
             if (DateTime.Now > slowdownTime) timerSlave.Interval = 30000;
             // When the controller is not running, both panes and the path label are emptied, and
             // nothing is requested from it on this tick.
-            bool esp = reloadAgentStatus();
-            if (!esp)
+            bool agentRunning = reloadAgentStatus();
+            if (!agentRunning)
             {
                 clearAll();
                 return;

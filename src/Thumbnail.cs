@@ -65,8 +65,8 @@ namespace TaldaLor.CityInterfaceAgent
         /// <param name="width">压缩后图片的宽度</param>
         /// <param name="height">压缩后图片的高度</param>
         /// <param name="mode">图片压缩类型</param>
-        /// <param name="flag">压缩图片质量(1-100)</param>
-        public static void Make(string originalImagePath, string thumbnailPath, int width, int height, string mode = "HW", long flag = 70)
+        /// <param name="quality">压缩图片质量(1-100)</param>
+        public static void Make(string originalImagePath, string thumbnailPath, int width, int height, string mode = "HW", long quality = 70)
         {
             using (Image originalImage = Image.FromFile(originalImagePath))
             {
@@ -113,7 +113,7 @@ namespace TaldaLor.CityInterfaceAgent
                 }
 
                 EncoderParameters parameters = new EncoderParameters();
-                long[] values = new long[1] { flag };
+                long[] values = new long[1] { quality };
                 EncoderParameter encoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, values);
                 parameters.Param[0] = encoderParameter;
 

@@ -125,8 +125,8 @@ namespace PopupControl
         {
             if (m.Msg == 0x2111/* OCM_COMMAND */)
             {
-                int retValue = NativeMethods.HIWORD(m.WParam);
-                if (retValue == 7/* CBN_DROPDOWN */)
+                int notificationCode = NativeMethods.HIWORD(m.WParam);
+                if (notificationCode == 7/* CBN_DROPDOWN */)
                 {
                     this.BeginInvoke(new MethodInvoker(ShowDropDown));
                 }
